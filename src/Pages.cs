@@ -60,7 +60,6 @@ internal partial class Module1
             entry->nMessage = entries[index * 4];
             entry->nCode = entries[index * 4 + 1];
             entry->nID = entries[index * 4 + 2];
-            entry->nLastID = entries[index * 4 + 2];
             entry->nSig = entries[index * 4 + 3];
             entry->pfn = handlers[index];
         }

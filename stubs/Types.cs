@@ -44,7 +44,6 @@ internal unsafe struct AFX_MSGMAP_ENTRY
     internal uint nMessage;
     internal uint nCode;
     internal uint nID;
-    internal uint nLastID;
     internal uint nSig;
     internal void* pfn;
 }
