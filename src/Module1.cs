@@ -732,7 +732,7 @@ internal partial class Module1
         otherSelection = SendMessageW(otherGetHwnd, 392, 0, 0);
         // Clearing the other list's selection keeps only one list selected at a time, so the
         // buttons of both lists stay consistent.
-        if (otherSelection >= 0 || otherSelection < otherCount)
+        if (otherSelection >= 0 && otherSelection < otherCount)
         {
             otherSetHwnd = (HWND__*)*(int*)((int)page + 512 + 32);
             SendMessageW(otherSetHwnd, 390, uint.MaxValue, 0);
@@ -816,7 +816,7 @@ internal partial class Module1
         otherCount = SendMessageW(otherCountHwnd, 395, 0, 0);
         otherGetHwnd = (HWND__*)*(int*)((int)page + 336 + 32);
         otherSelection = SendMessageW(otherGetHwnd, 392, 0, 0);
-        if (otherSelection >= 0 || otherSelection < otherCount)
+        if (otherSelection >= 0 && otherSelection < otherCount)
         {
             otherSetHwnd = (HWND__*)*(int*)((int)page + 336 + 32);
             SendMessageW(otherSetHwnd, 390, uint.MaxValue, 0);
