@@ -11,7 +11,7 @@ internal partial class Module1
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static unsafe ManagedInterfaces.ITormeraOptionsDialog GetOptionsDialog(fm* holder)
+    internal static unsafe ManagedInterfaces.ITormeraOptionsDialog GetOptionsDialog(OptionsDialogRoot* holder)
     {
         ManagedInterfaces.ITormeraOptionsDialog result;
         IntPtr handlePtr;
@@ -26,9 +26,9 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static unsafe fm* SetOptionsDialog(fm* holder, ManagedInterfaces.ITormeraOptionsDialog dialog)
+    internal static unsafe OptionsDialogRoot* SetOptionsDialog(OptionsDialogRoot* holder, ManagedInterfaces.ITormeraOptionsDialog dialog)
     {
-        fm* result;
+        OptionsDialogRoot* result;
         IntPtr handlePtr;
         handlePtr = new IntPtr(*(int*)holder);
         System.Runtime.InteropServices.GCHandle handle;
@@ -42,7 +42,7 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static unsafe void FreeHandle(fm* holder)
+    internal static unsafe void FreeHandle(OptionsDialogRoot* holder)
     {
         IntPtr handlePtr;
         handlePtr = new IntPtr(*(int*)holder);
@@ -56,7 +56,7 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
-    internal static unsafe fm* AllocHandle(fm* holder)
+    internal static unsafe OptionsDialogRoot* AllocHandle(OptionsDialogRoot* holder)
     {
         IntPtr handlePtr;
         // The handle starts with a null target and is filled in later by SetOptionsDialog; until
@@ -66,7 +66,7 @@ internal partial class Module1
         return holder;
     }
 
-    internal static unsafe void SerializeArray(an* array, CArchive* archive)
+    internal static unsafe void SerializeArray(PageArray* array, CArchive* archive)
     {
         int isStoring;
         // Bit 1 of the archive mode field is the load flag, so a clear bit means the archive is
@@ -199,7 +199,7 @@ internal partial class Module1
         return messageMap;
     }
 
-    internal static unsafe bool OptionsPageHasWarning(COptionsPage* page, ATL.ag* warningMessage)
+    internal static unsafe bool OptionsPageHasWarning(COptionsPage* page, ATL.CStringW* warningMessage)
     {
         bool result;
         // This page never reports a warning, so the message is left untouched.
@@ -208,7 +208,7 @@ internal partial class Module1
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static unsafe ManagedInterfaces.ITormeraOptionsDialog GetOptionsDialogTarget(fm* holder)
+    internal static unsafe ManagedInterfaces.ITormeraOptionsDialog GetOptionsDialogTarget(OptionsDialogRoot* holder)
     {
         ManagedInterfaces.ITormeraOptionsDialog result;
         IntPtr handlePtr;
@@ -224,7 +224,7 @@ internal partial class Module1
         *(sbyte*)info = 0;
         *(sbyte*)((int)info + 1) = 0;
         *(sbyte*)((int)info + 2) = 0;
-        ctd((ATL.ak*)((int)info + 4));
+        ctd((ATL.CSimpleStringT*)((int)info + 4));
         *(sbyte*)((int)info + 8) = 1;
         *(sbyte*)((int)info + 9) = 0;
         *(sbyte*)((int)info + 10) = 0;
@@ -235,7 +235,7 @@ internal partial class Module1
     {
         // The string is assigned before the fields are refreshed, because UpdateData(FALSE) copies
         // the member into the edit control through DoDataExchange.
-        ckj((ATL.ag*)((int)page + 900), bbh(configData));
+        ckj((ATL.CStringW*)((int)page + 900), bbh(configData));
         ckw((CWnd*)page, 0);
     }
 
@@ -250,14 +250,14 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe int FindDeviceItemIndex(COutputAndMOPage* page, ATL.ag* deviceID)
+    internal static unsafe int FindDeviceItemIndex(COutputAndMOPage* page, ATL.CStringW* deviceID)
     {
-        boost.ah* entry;
+        boost.DevicePtr* entry;
         entry = null;
         int index;
         int itemData;
         int result;
-        fn* devices;
+        DeviceArray* devices;
         HWND__* listHwnd;
         result = -1;
         index = 0;
@@ -271,12 +271,12 @@ internal partial class Module1
                 break;
             }
             itemData = (int)csx((CListCtrl*)((int)page + 736), index);
-            devices = (fn*)((int)page + 712);
+            devices = (DeviceArray*)((int)page + 712);
             // The item data is used as an index into the device array; a value outside 0..count-1
             // throws instead of reading past the array.
             if (itemData >= 0 && itemData < *(int*)((int)devices + 8))
             {
-                entry = (boost.ah*)(*(int*)((int)devices + 4) + itemData * 8);
+                entry = (boost.DevicePtr*)(*(int*)((int)devices + 4) + itemData * 8);
             }
             else
             {
@@ -285,7 +285,7 @@ internal partial class Module1
             int matches;
             // The match is a string comparison against the device ID text of the entry; the first
             // matching row wins.
-            if (cki((ATL.ag*)(*(int*)entry + 12), ckl((ATL.ak*)deviceID)) == 0)
+            if (cki((ATL.CStringW*)(*(int*)entry + 12), ckl((ATL.CSimpleStringT*)deviceID)) == 0)
             {
                 matches = 1;
             }
@@ -304,7 +304,7 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe bool SelectDeviceItem(COutputAndMOPage* page, ATL.ag* deviceID)
+    internal static unsafe bool SelectDeviceItem(COutputAndMOPage* page, ATL.CStringW* deviceID)
     {
         bool result;
         int index;
@@ -333,7 +333,7 @@ internal partial class Module1
 
     internal static unsafe void DestroyDeviceUIInfo(COutputAndMOPage.DeviceUIInfo* info)
     {
-        cke((ATL.ag*)((int)info + 4));
+        cke((ATL.CStringW*)((int)info + 4));
     }
 
     internal static unsafe void OutputAndMOPageDoDataExchange(COutputAndMOPage* page, CDataExchange* pDX)
@@ -343,7 +343,7 @@ internal partial class Module1
         DDX_Control(pDX, 3184, (CWnd*)((int)page + 320));
         DDX_Control(pDX, 3262, (CWnd*)((int)page + 736));
         DDX_Control(pDX, 3257, (CWnd*)((int)page + 448));
-        DDX_Text(pDX, 3205, (ATL.ag*)((int)page + 900));
+        DDX_Text(pDX, 3205, (ATL.CStringW*)((int)page + 900));
     }
 
     internal static unsafe AFX_MSGMAP* GetOutputAndMOPageMessageMap(COutputAndMOPage* page)
@@ -371,7 +371,7 @@ internal partial class Module1
         cse((CBrowseFolderDlg*)dialog);
     }
 
-    internal static unsafe void SerializeArray(fn* array, CArchive* archive)
+    internal static unsafe void SerializeArray(DeviceArray* array, CArchive* archive)
     {
         int isStoring;
         if ((*(int*)((int)archive + 24) & 1) == 0)
@@ -394,17 +394,17 @@ internal partial class Module1
             count = cli(archive);
             brv(array, (int)count, -1);
         }
-        SerializeElements(archive, (boost.ah*)*(int*)((int)array + 4), *(int*)((int)array + 8));
+        SerializeElements(archive, (boost.DevicePtr*)*(int*)((int)array + 4), *(int*)((int)array + 8));
     }
 
-    internal static unsafe void SerializeElements(CArchive* ar, boost.ah* pElements, int nCount)
+    internal static unsafe void SerializeElements(CArchive* ar, boost.DevicePtr* pElements, int nCount)
     {
         uint remainingToRead;
         uint remainingToWrite;
         uint readCount;
-        boost.ah* readPtr;
+        boost.DevicePtr* readPtr;
         uint writeCount;
-        boost.ah* writePtr;
+        boost.DevicePtr* writePtr;
         uint bytesToRead;
         int argsValid;
         if (nCount != 0 && pElements == null)
@@ -451,7 +451,7 @@ internal partial class Module1
                 writeCount = chunk;
                 clh(ar, writePtr, writeCount * 8u);
                 remainingToWrite = remainingToWrite - writeCount;
-                writePtr = (boost.ah*)((int)writePtr + (int)(writeCount * 8u));
+                writePtr = (boost.DevicePtr*)((int)writePtr + (int)(writeCount * 8u));
             }
         }
         else
@@ -477,7 +477,7 @@ internal partial class Module1
                     AfxThrowArchiveException(3, 0);
                 }
                 remainingToRead = remainingToRead - readCount;
-                readPtr = (boost.ah*)((int)readPtr + (int)(readCount * 8u));
+                readPtr = (boost.DevicePtr*)((int)readPtr + (int)(readCount * 8u));
             }
         }
     }
@@ -565,7 +565,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe int CompareElements(ATL.ag* pElement1, char** pElement2)
+    internal static unsafe int CompareElements(ATL.CStringW* pElement1, char** pElement2)
     {
         int argsValid;
         // Both pointers must be present; a null on either side throws instead of comparing.
@@ -746,7 +746,7 @@ internal partial class Module1
         ckr(ckk((CWnd*)page, 3164), 0);
     }
 
-    internal static unsafe void StoreCheckStates(CPluginsPage* page, CCheckListBox* ctlListBox, am* searchPluginsMap)
+    internal static unsafe void StoreCheckStates(CPluginsPage* page, CCheckListBox* ctlListBox, UIntToBoolMap* searchPluginsMap)
     {
         int index;
         uint itemData;
@@ -905,7 +905,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe bool PluginsPageHasWarning(CPluginsPage* page, ATL.ag* warningMessage)
+    internal static unsafe bool PluginsPageHasWarning(CPluginsPage* page, ATL.CStringW* warningMessage)
     {
         bool result;
         // The warning is only raised when every entry in all three lists is unchecked; an empty
@@ -922,12 +922,12 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe void DestroyUpdaters(std.gm* updaters)
+    internal static unsafe void DestroyUpdaters(std.UpdaterVector* updaters)
     {
         buz(updaters);
     }
 
-    internal static unsafe void PushBackUpdater(std.gm* updaters, CPluginStateUpdater* _Val)
+    internal static unsafe void PushBackUpdater(std.UpdaterVector* updaters, CPluginStateUpdater* _Val)
     {
         CPluginStateUpdater* newSlot;
         CPluginStateUpdater* endSlot;
@@ -993,9 +993,9 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe std.gn* GetUpdatersEnd(std.gm* updaters, std.gn* iterator)
+    internal static unsafe std.UpdaterIterator* GetUpdatersEnd(std.UpdaterVector* updaters, std.UpdaterIterator* iterator)
     {
-        std.gn* result;
+        std.UpdaterIterator* result;
         CPluginStateUpdater* last;
         last = (CPluginStateUpdater*)*(int*)((int)updaters + 4);
         *(int*)iterator = (int)last;
@@ -1045,7 +1045,7 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe void SetAtGrow(fp* array, int nIndex, ATL.ag* newElement)
+    internal static unsafe void SetAtGrow(StringArray* array, int nIndex, ATL.CStringW* newElement)
     {
         if (nIndex < 0)
         {
@@ -1055,10 +1055,10 @@ internal partial class Module1
         {
             bvm(array, nIndex + 1, -1);
         }
-        ckj((ATL.ag*)(*(int*)((int)array + 4) + nIndex * 4), newElement);
+        ckj((ATL.CStringW*)(*(int*)((int)array + 4) + nIndex * 4), newElement);
     }
 
-    internal static unsafe void* GetUntypedDeleter(boost.detail.gq* counted)
+    internal static unsafe void* GetUntypedDeleter(boost.detail.ConverterControlBlock* counted)
     {
         void* result;
         // This control block keeps no deleter that callers can look up, so every query returns
@@ -1067,14 +1067,14 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe void* GetDeleter(boost.detail.gq* counted, type_info* A_0)
+    internal static unsafe void* GetDeleter(boost.detail.ConverterControlBlock* counted, type_info* A_0)
     {
         void* result;
         result = null;
         return result;
     }
 
-    internal static unsafe void DisposeConverter(boost.detail.gq* counted)
+    internal static unsafe void DisposeConverter(boost.detail.ConverterControlBlock* counted)
     {
         INativeToManagedConverter* converter;
         converter = (INativeToManagedConverter*)*(int*)((int)counted + 12);
@@ -1147,12 +1147,12 @@ internal partial class Module1
 
     internal static unsafe void OnRadioStationsRestrictions(CRadioAndWishPage* page)
     {
-        baj((cs*)((int)page + 184)).getTormeraKernel().ShowRadioStationsRestrictionsDialog();
+        baj((PageDialogRoot*)((int)page + 184)).getTormeraKernel().ShowRadioStationsRestrictionsDialog();
     }
 
     internal static unsafe void OnWishlistSettings(CRadioAndWishPage* page)
     {
-        TormeraComponents.TormeraGUICallbacks.Action_ShowWishlistSettingsDialogFromOptions.Invoke(bkc((cs*)((int)page + 184)));
+        TormeraComponents.TormeraGUICallbacks.Action_ShowWishlistSettingsDialogFromOptions.Invoke(bkc((PageDialogRoot*)((int)page + 184)));
         int checkState;
         // The checkbox is read again after the settings dialog closes because that dialog may have
         // changed the same setting.
@@ -1171,7 +1171,7 @@ internal partial class Module1
 
     internal static unsafe void OnFilterSettingsAdvanced(CRadioAndWishPage* page)
     {
-        baj((cs*)((int)page + 184)).getTormeraKernel().ShowFilterSettingsAdvancedDialog();
+        baj((PageDialogRoot*)((int)page + 184)).getTormeraKernel().ShowFilterSettingsAdvancedDialog();
     }
 
     internal static unsafe void OnClearWishResults(CRadioAndWishPage* page)
@@ -1193,7 +1193,7 @@ internal partial class Module1
 
     [System.Security.SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void FreeHandle(gv* holder)
+    internal static unsafe void FreeHandle(ModuleRoot* holder)
     {
         IntPtr handlePtr;
         handlePtr = new IntPtr(*(int*)holder);
@@ -1205,7 +1205,7 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
-    internal static unsafe gv* AllocHandle(gv* holder)
+    internal static unsafe ModuleRoot* AllocHandle(ModuleRoot* holder)
     {
         IntPtr handlePtr;
         handlePtr = (IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);

@@ -11,7 +11,7 @@ internal unsafe sealed class PageClass : WindowClass
 internal partial class Module1
 {
     // The module's static gcroot holder: allocated at module start-up, freed at exit by bya.
-    internal static unsafe gv* ModuleHolder;
+    internal static unsafe ModuleRoot* ModuleHolder;
     private static unsafe AFX_MSGMAP* OptionsPageMap;
     private static unsafe AFX_MSGMAP* OutputAndMOPageMap;
     private static unsafe AFX_MSGMAP* PluginInfoDlgMap;
@@ -22,7 +22,7 @@ internal partial class Module1
 
     static unsafe Module1()
     {
-        ModuleHolder = AllocHandle((gv*)@new(4));
+        ModuleHolder = AllocHandle((ModuleRoot*)@new(4));
         RegisterAtExit();
     }
 
@@ -38,7 +38,7 @@ internal partial class Module1
         if (ConverterCountedTable == IntPtr.Zero)
         {
             ConverterCountedTable = (IntPtr)@new(8);
-            *(IntPtr*)ConverterCountedTable = (IntPtr)(void*)(delegate*<boost.detail.gq*, void>)&DisposeConverter;
+            *(IntPtr*)ConverterCountedTable = (IntPtr)(void*)(delegate*<boost.detail.ConverterControlBlock*, void>)&DisposeConverter;
         }
         result = (int)ConverterCountedTable;
         return result;
@@ -183,10 +183,10 @@ internal partial class Module1
         ckr(ckk((CWnd*)page, 3302), enable);
     }
 
-    internal static unsafe ATL.ag* bbh(CConfigData* configData)
+    internal static unsafe ATL.CStringW* bbh(CConfigData* configData)
     {
-        ATL.ag* result;
-        result = (ATL.ag*)configData;
+        ATL.CStringW* result;
+        result = (ATL.CStringW*)configData;
         return result;
     }
 
@@ -197,17 +197,17 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe ManagedInterfaces.ITormeraOptionsDialog baj(cs* holder)
+    internal static unsafe ManagedInterfaces.ITormeraOptionsDialog baj(PageDialogRoot* holder)
     {
         ManagedInterfaces.ITormeraOptionsDialog result;
-        result = GetOptionsDialogTarget((fm*)holder);
+        result = GetOptionsDialogTarget((OptionsDialogRoot*)holder);
         return result;
     }
 
-    internal static unsafe ManagedInterfaces.ITormeraOptionsDialog bkc(cs* holder)
+    internal static unsafe ManagedInterfaces.ITormeraOptionsDialog bkc(PageDialogRoot* holder)
     {
         ManagedInterfaces.ITormeraOptionsDialog result;
-        result = GetOptionsDialog((fm*)holder);
+        result = GetOptionsDialog((OptionsDialogRoot*)holder);
         return result;
     }
 
@@ -255,7 +255,7 @@ internal partial class Module1
     {
         COptionsPage* result;
         result = (COptionsPage*)@new(size);
-        SetOptionsDialog(AllocHandle((fm*)((int)result + 184)), dialog);
+        SetOptionsDialog(AllocHandle((OptionsDialogRoot*)((int)result + 184)), dialog);
         return result;
     }
 
@@ -263,10 +263,10 @@ internal partial class Module1
     {
         COutputAndMOPage* result;
         result = (COutputAndMOPage*)NewOptionsPage((uint)sizeof(COutputAndMOPage), dialog);
-        ctd((ATL.ak*)((int)result + 900));
+        ctd((ATL.CSimpleStringT*)((int)result + 900));
         CreateDialogWindow((CWnd*)result, "output", new PageClass { GetMessageMap = (delegate*<COutputAndMOPage*, AFX_MSGMAP*>)&GetOutputAndMOPageMessageMap,
             DoDataExchange = (delegate*<COutputAndMOPage*, CDataExchange*, void>)&OutputAndMOPageDoDataExchange, OnInitDialog = (delegate*<CDialog*, int>)&ckb,
-            HasWarning = (delegate*<COptionsPage*, ATL.ag*, bool>)&OptionsPageHasWarning, LoadConfig = (delegate*<COutputAndMOPage*, CConfigData*, void>)&OutputAndMOPageLoadConfig });
+            HasWarning = (delegate*<COptionsPage*, ATL.CStringW*, bool>)&OptionsPageHasWarning, LoadConfig = (delegate*<COutputAndMOPage*, CConfigData*, void>)&OutputAndMOPageLoadConfig });
         return result;
     }
 
@@ -276,7 +276,7 @@ internal partial class Module1
         result = (CPluginsPage*)NewOptionsPage((uint)sizeof(CPluginsPage), dialog);
         CreateDialogWindow((CWnd*)result, "plugins", new PageClass { GetMessageMap = (delegate*<CPluginsPage*, AFX_MSGMAP*>)&GetPluginsPageMessageMap,
             DoDataExchange = (delegate*<CPluginsPage*, CDataExchange*, void>)&PluginsPageDoDataExchange, OnInitDialog = (delegate*<CDialog*, int>)&ckb,
-            HasWarning = (delegate*<CPluginsPage*, ATL.ag*, bool>)&PluginsPageHasWarning });
+            HasWarning = (delegate*<CPluginsPage*, ATL.CStringW*, bool>)&PluginsPageHasWarning });
         return result;
     }
 
@@ -286,7 +286,7 @@ internal partial class Module1
         result = (CRadioAndWishPage*)NewOptionsPage((uint)sizeof(CRadioAndWishPage), dialog);
         CreateDialogWindow((CWnd*)result, "radio", new PageClass { GetMessageMap = (delegate*<CRadioAndWishPage*, AFX_MSGMAP*>)&GetRadioAndWishPageMessageMap,
             DoDataExchange = (delegate*<CRadioAndWishPage*, CDataExchange*, void>)&RadioAndWishPageDoDataExchange, OnInitDialog = (delegate*<CRadioAndWishPage*, int>)&RadioAndWishPageInitDialog,
-            HasWarning = (delegate*<COptionsPage*, ATL.ag*, bool>)&OptionsPageHasWarning, LoadConfig = (delegate*<CRadioAndWishPage*, CConfigData*, void>)&RadioAndWishPageLoadConfig });
+            HasWarning = (delegate*<COptionsPage*, ATL.CStringW*, bool>)&OptionsPageHasWarning, LoadConfig = (delegate*<CRadioAndWishPage*, CConfigData*, void>)&RadioAndWishPageLoadConfig });
         return result;
     }
 
@@ -296,7 +296,7 @@ internal partial class Module1
         result = (CUISettingsPage*)NewOptionsPage((uint)sizeof(CUISettingsPage), dialog);
         CreateDialogWindow((CWnd*)result, "ui", new PageClass { GetMessageMap = (delegate*<CUISettingsPage*, AFX_MSGMAP*>)&GetUISettingsPageMessageMap,
             DoDataExchange = (delegate*<CUISettingsPage*, CDataExchange*, void>)&UISettingsPageDoDataExchange, OnInitDialog = (delegate*<CUISettingsPage*, int>)&UISettingsPageInitDialog,
-            HasWarning = (delegate*<COptionsPage*, ATL.ag*, bool>)&OptionsPageHasWarning });
+            HasWarning = (delegate*<COptionsPage*, ATL.CStringW*, bool>)&OptionsPageHasWarning });
         return result;
     }
 

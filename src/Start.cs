@@ -31,8 +31,8 @@ internal partial class Module1
         OpenPages["ui"] = (int)CreateUISettingsPage(dialog);
         OpenPages["info"] = (int)CreatePluginInfoDlg();
         configData = (CConfigData*)@new((uint)sizeof(CConfigData));
-        ctd((ATL.ak*)configData);
-        SetString((ATL.ag*)configData, outputFolder);
+        ctd((ATL.CSimpleStringT*)configData);
+        SetString((ATL.CStringW*)configData, outputFolder);
         *(bool*)((int)configData + 4) = ManagedConfig.PostProcessingConfig.Instance.DownloadOneResultPerPlugin;
         foreach (int page in OpenPages.Values)
         {
@@ -52,7 +52,7 @@ internal partial class Module1
         int page;
         Window control;
         PageClass pageClass;
-        ATL.ag* warning;
+        ATL.CStringW* warning;
         result = "";
         words = line.Trim().Split(' ');
         try
@@ -105,11 +105,11 @@ internal partial class Module1
                     pageClass = WindowOf((void*)page).Class as PageClass;
                     if (pageClass != null)
                     {
-                        warning = (ATL.ag*)@new(4);
-                        ctd((ATL.ak*)warning);
-                        if (((delegate*<void*, ATL.ag*, bool>)pageClass.HasWarning)((void*)page, warning))
+                        warning = (ATL.CStringW*)@new(4);
+                        ctd((ATL.CSimpleStringT*)warning);
+                        if (((delegate*<void*, ATL.CStringW*, bool>)pageClass.HasWarning)((void*)page, warning))
                         {
-                            result = "warning: " + new string(ckl((ATL.ak*)warning)) + "\n";
+                            result = "warning: " + new string(ckl((ATL.CSimpleStringT*)warning)) + "\n";
                         }
                         cke(warning);
                         delete(warning, 4);

@@ -113,12 +113,12 @@ internal partial class Module1
         *(int*)(array + 8) = newSize;
     }
 
-    internal static unsafe void bpk(an* array, int newSize, int growBy)
+    internal static unsafe void bpk(PageArray* array, int newSize, int growBy)
     {
         ResizeArray((int)array, newSize, 4);
     }
 
-    internal static unsafe void brv(fn* array, int newSize, int growBy)
+    internal static unsafe void brv(DeviceArray* array, int newSize, int growBy)
     {
         int index;
         int count;
@@ -133,23 +133,23 @@ internal partial class Module1
         ResizeArray((int)array, newSize, 8);
     }
 
-    internal static unsafe void bvm(fp* array, int newSize, int growBy)
+    internal static unsafe void bvm(StringArray* array, int newSize, int growBy)
     {
         int index;
         int size;
         size = *(int*)((int)array + 8);
         for (index = newSize; index < size; index = index + 1)
         {
-            cke((ATL.ag*)(*(int*)((int)array + 4) + index * 4));
+            cke((ATL.CStringW*)(*(int*)((int)array + 4) + index * 4));
         }
         ResizeArray((int)array, newSize, 4);
         for (index = size; index < newSize; index = index + 1)
         {
-            ctd((ATL.ak*)(*(int*)((int)array + 4) + index * 4));
+            ctd((ATL.CSimpleStringT*)(*(int*)((int)array + 4) + index * 4));
         }
     }
 
-    internal static unsafe bool* bed(am* map, uint key)
+    internal static unsafe bool* bed(UIntToBoolMap* map, uint key)
     {
         bool* result;
         int node;
@@ -170,7 +170,7 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe void bva(std.gm* vector, uint count)
+    internal static unsafe void bva(std.UpdaterVector* vector, uint count)
     {
         int first;
         int size;
@@ -193,7 +193,7 @@ internal partial class Module1
         *(int*)((int)vector + 8) = storage + capacity * 16;
     }
 
-    internal static unsafe void buz(std.gm* vector)
+    internal static unsafe void buz(std.UpdaterVector* vector)
     {
         delete((void*)*(int*)vector, 0);
         *(int*)vector = 0;
@@ -259,6 +259,6 @@ internal partial class Module1
 
     internal static unsafe void cse(CBrowseFolderDlg* dialog)
     {
-        cke((ATL.ag*)dialog);
+        cke((ATL.CStringW*)dialog);
     }
 }

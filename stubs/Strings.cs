@@ -33,44 +33,44 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe void ctd(ATL.ak* text)
+    internal static unsafe void ctd(ATL.CSimpleStringT* text)
     {
         // An empty string has a buffer too, holding only the terminating NUL.
         *(int*)text = (int)@new(2);
     }
 
-    internal static unsafe void cke(ATL.ag* text)
+    internal static unsafe void cke(ATL.CStringW* text)
     {
         delete((void*)*(int*)text, 0);
         *(int*)text = 0;
     }
 
-    internal static unsafe ATL.ag* ckj(ATL.ag* text, ATL.ag* source)
+    internal static unsafe ATL.CStringW* ckj(ATL.CStringW* text, ATL.CStringW* source)
     {
-        ATL.ag* result;
+        ATL.CStringW* result;
         if (text != source)
         {
-            SetString(text, new string(ckl((ATL.ak*)source)));
+            SetString(text, new string(ckl((ATL.CSimpleStringT*)source)));
         }
         result = text;
         return result;
     }
 
-    internal static unsafe char* ckl(ATL.ak* text)
+    internal static unsafe char* ckl(ATL.CSimpleStringT* text)
     {
         char* result;
         result = (char*)*(int*)text;
         return result;
     }
 
-    internal static unsafe int cki(ATL.ag* text, char* other)
+    internal static unsafe int cki(ATL.CStringW* text, char* other)
     {
         int result;
-        result = Math.Sign(string.CompareOrdinal(new string(ckl((ATL.ak*)text)), new string(other)));
+        result = Math.Sign(string.CompareOrdinal(new string(ckl((ATL.CSimpleStringT*)text)), new string(other)));
         return result;
     }
 
-    internal static unsafe int cks(ATL.ag* text, uint id)
+    internal static unsafe int cks(ATL.CStringW* text, uint id)
     {
         int result;
         string[] words;
@@ -85,7 +85,7 @@ internal partial class Module1
     }
 
     // CString's assignment from a string: a new buffer, the old one given back.
-    internal static unsafe void SetString(ATL.ag* text, string value)
+    internal static unsafe void SetString(ATL.CStringW* text, string value)
     {
         char* buffer;
         int index;

@@ -21,15 +21,15 @@ internal struct HWND__ { }
 internal struct __POSITION { }
 internal struct type_info { }
 // CMap<UINT,UINT,bool,bool>: the stand-in keeps its pairs in a list of nodes at +4.
-[StructLayout(LayoutKind.Sequential, Size = 28)] internal struct am { }
+[StructLayout(LayoutKind.Sequential, Size = 28)] internal struct UIntToBoolMap { }
 // CArray<COptionsPage*>, CArray<boost::shared_ptr<device>>, CArray<CString>.
-[StructLayout(LayoutKind.Sequential, Size = 20)] internal struct an { }
-[StructLayout(LayoutKind.Sequential, Size = 20)] internal struct fn { }
-[StructLayout(LayoutKind.Sequential, Size = 20)] internal struct fp { }
+[StructLayout(LayoutKind.Sequential, Size = 20)] internal struct PageArray { }
+[StructLayout(LayoutKind.Sequential, Size = 20)] internal struct DeviceArray { }
+[StructLayout(LayoutKind.Sequential, Size = 20)] internal struct StringArray { }
 // gcroot holders: a GCHandle as an int.
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct fm { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct gv { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct cs { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct OptionsDialogRoot { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ModuleRoot { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct PageDialogRoot { }
 
 internal unsafe struct AFX_MSGMAP
 {
@@ -51,14 +51,14 @@ internal unsafe struct AFX_MSGMAP_ENTRY
 namespace ATL
 {
     // CStringW and its CSimpleStringT base: a pointer to a NUL-terminated UTF-16 buffer.
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ag { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ak { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CStringW { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CSimpleStringT { }
 }
 
 namespace boost
 {
     // shared_ptr instances: +0 the object, +4 the control block.
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct ah { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct DevicePtr { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct ga { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct gj { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct gk { }
@@ -69,12 +69,12 @@ namespace boost.detail
 {
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct shared_count { }
     // Control block: +0 function table (dispose), +4 use count, +8 weak count, +12 the object.
-    [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct gq { }
+    [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct ConverterControlBlock { }
 }
 
 namespace std
 {
     // vector<CPluginStateUpdater>: first, last, end; and its iterator.
-    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct gm { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct gn { }
+    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct UpdaterVector { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct UpdaterIterator { }
 }

@@ -209,7 +209,7 @@ internal partial class Module1
         *(int*)((int)control + 32) = *(int*)((int)DialogItem(pDX, id) + 32);
     }
 
-    internal static unsafe void DDX_Text(CDataExchange* pDX, int id, ATL.ag* value)
+    internal static unsafe void DDX_Text(CDataExchange* pDX, int id, ATL.CStringW* value)
     {
         Window control;
         control = WindowOf(DialogItem(pDX, id));
@@ -219,7 +219,7 @@ internal partial class Module1
         }
         else
         {
-            control.Text = new string(ckl((ATL.ak*)value));
+            control.Text = new string(ckl((ATL.CSimpleStringT*)value));
         }
     }
 

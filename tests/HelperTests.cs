@@ -10,9 +10,9 @@ public unsafe class HelperTests
         return archive;
     }
 
-    private static ATL.ag* Text(string value)
+    private static ATL.CStringW* Text(string value)
     {
-        ATL.ag* text = (ATL.ag*)Module1.@new(4);
+        ATL.CStringW* text = (ATL.CStringW*)Module1.@new(4);
         Module1.SetString(text, value);
         return text;
     }
@@ -23,30 +23,30 @@ public unsafe class HelperTests
         MemoryStream stored = new MemoryStream();
         CArchive* storing = (CArchive*)Module1.@new(32);
         Module1.InitArchive(storing, 0, stored);
-        an* pages = (an*)Module1.@new(20);
+        PageArray* pages = (PageArray*)Module1.@new(20);
         Module1.bpk(pages, 2, -1);
         *(int*)*(int*)((int)pages + 4) = 0x1234;
-        fn* devices = (fn*)Module1.@new(20);
+        DeviceArray* devices = (DeviceArray*)Module1.@new(20);
         Module1.brv(devices, 1, -1);
         *(int*)*(int*)((int)devices + 4) = 0x5678;
         Module1.SerializeArray(pages, storing);
         Module1.SerializeArray(devices, storing);
         CArchive* loading = Archive(1, stored.ToArray());
-        an* loadedPages = (an*)Module1.@new(20);
-        fn* loadedDevices = (fn*)Module1.@new(20);
+        PageArray* loadedPages = (PageArray*)Module1.@new(20);
+        DeviceArray* loadedDevices = (DeviceArray*)Module1.@new(20);
         Module1.SerializeArray(loadedPages, loading);
         Module1.SerializeArray(loadedDevices, loading);
         Assert.Equal(2, *(int*)((int)loadedPages + 8));
         Assert.Equal(0x1234, *(int*)*(int*)((int)loadedPages + 4));
         Assert.Equal(0x5678, *(int*)*(int*)((int)loadedDevices + 4));
-        Assert.Throws<CArchiveException>(() => Module1.SerializeArray((an*)Module1.@new(20), Archive(1, new byte[] { 2, 0, 1, 2, 3, 4 })));
+        Assert.Throws<CArchiveException>(() => Module1.SerializeArray((PageArray*)Module1.@new(20), Archive(1, new byte[] { 2, 0, 1, 2, 3, 4 })));
         Assert.Throws<CInvalidArgException>(() => Module1.SerializeElements(storing, (int*)null, 1));
     }
 
     [Fact]
     public void SetAtGrowAndCompareElements()
     {
-        fp* strings = (fp*)Module1.@new(20);
+        StringArray* strings = (StringArray*)Module1.@new(20);
         Module1.SetAtGrow(strings, 2, Text("two"));
         char** elements = (char**)*(int*)((int)strings + 4);
         Assert.Equal(3, *(int*)((int)strings + 8));
@@ -60,11 +60,11 @@ public unsafe class HelperTests
     [Fact]
     public void UpdatersArePushedCopiedAndFreed()
     {
-        std.gm* updaters = (std.gm*)Module1.@new(12);
+        std.UpdaterVector* updaters = (std.UpdaterVector*)Module1.@new(12);
         long* updater = stackalloc long[2] { 7, 8 };
         Module1.PushBackUpdater(updaters, (CPluginStateUpdater*)updater);
         Module1.PushBackUpdater(updaters, (CPluginStateUpdater*)*(int*)updaters);
-        std.gn* end = stackalloc std.gn[1];
+        std.UpdaterIterator* end = stackalloc std.UpdaterIterator[1];
         Module1.GetUpdatersEnd(updaters, end);
         long* first = (long*)*(int*)updaters;
         Assert.Equal(*(int*)updaters + 32, *(int*)end);
@@ -92,7 +92,7 @@ public unsafe class HelperTests
         Assert.True((int)Module1.@new(4) == converter);
         pointer[1] = 0;
         Module1.ReleaseSharedPtr((boost.gl*)pointer);
-        Assert.True(Module1.GetDeleter((boost.detail.gq*)block, null) == null && Module1.GetUntypedDeleter((boost.detail.gq*)block) == null);
+        Assert.True(Module1.GetDeleter((boost.detail.ConverterControlBlock*)block, null) == null && Module1.GetUntypedDeleter((boost.detail.ConverterControlBlock*)block) == null);
     }
 
     [Fact]
@@ -108,7 +108,7 @@ public unsafe class HelperTests
     public void HandlesKeepTheOptionsDialog()
     {
         RecordingDialog dialog = new RecordingDialog();
-        fm* holder = Module1.AllocHandle((fm*)Module1.@new(4));
+        OptionsDialogRoot* holder = Module1.AllocHandle((OptionsDialogRoot*)Module1.@new(4));
         Assert.Null(Module1.GetOptionsDialog(holder));
         Module1.SetOptionsDialog(holder, dialog);
         Assert.Same(dialog, Module1.GetOptionsDialogTarget(holder));

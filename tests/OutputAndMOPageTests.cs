@@ -7,12 +7,12 @@ public unsafe class OutputAndMOPageTests
     // Fills the devices array with devices whose ID CString is at +12, and the list with rows of indexes.
     private void AddDevices(string[] ids, params int[] rowData)
     {
-        Module1.brv((fn*)(page + 712), ids.Length, -1);
+        Module1.brv((DeviceArray*)(page + 712), ids.Length, -1);
         for (int index = 0; index < ids.Length; index++)
         {
             int device = (int)Module1.@new(16);
-            Module1.ctd((ATL.ak*)(device + 12));
-            Module1.SetString((ATL.ag*)(device + 12), ids[index]);
+            Module1.ctd((ATL.CSimpleStringT*)(device + 12));
+            Module1.SetString((ATL.CStringW*)(device + 12), ids[index]);
             *(int*)(*(int*)(page + 712 + 4) + index * 8) = device;
         }
         foreach (int data in rowData)
@@ -23,8 +23,8 @@ public unsafe class OutputAndMOPageTests
 
     private static bool Select(int page, string id)
     {
-        ATL.ag* text = (ATL.ag*)Module1.@new(4);
-        Module1.ctd((ATL.ak*)text);
+        ATL.CStringW* text = (ATL.CStringW*)Module1.@new(4);
+        Module1.ctd((ATL.CSimpleStringT*)text);
         Module1.SetString(text, id);
         return Module1.SelectDeviceItem((COutputAndMOPage*)page, text);
     }
@@ -35,7 +35,7 @@ public unsafe class OutputAndMOPageTests
         Assert.Equal("/music", Pages.Control(page, 3205).Text);
         Module1.RunAction("output text 3205 /new folder");
         Module1.RunAction("output ok");
-        Assert.Equal("/new folder", new string(Module1.ckl((ATL.ak*)(page + 900))));
+        Assert.Equal("/new folder", new string(Module1.ckl((ATL.CSimpleStringT*)(page + 900))));
     }
 
     [Fact]

@@ -72,7 +72,7 @@ public unsafe class PluginsPageTests
     public void StoreCheckStatesKeysTheChecksByItemData()
     {
         Pages.Control(page, 3159).Rows.AddRange(new[] { new ListRow { Data = 5, Check = 1 }, new ListRow { Data = 6, Check = 1 }, new ListRow { Data = 5 } });
-        am* map = (am*)Module1.@new(28);
+        UIntToBoolMap* map = (UIntToBoolMap*)Module1.@new(28);
         Module1.StoreCheckStates((CPluginsPage*)page, (CCheckListBox*)(page + 336), map);
         Assert.False(*Module1.bed(map, 5));
         Assert.True(*Module1.bed(map, 6));
