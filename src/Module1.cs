@@ -83,15 +83,15 @@ internal partial class Module1
         {
             // When storing, the element count is written before the elements so loading can size
             // the array first.
-            clj(archive, (uint)*(int*)((int)array + 8));
+            ArchiveWriteCount(archive, (uint)*(int*)((int)array + 8));
         }
         else
         {
             uint count;
-            count = cli(archive);
+            count = ArchiveReadCount(archive);
             // The array is resized to the stored count before the elements are read into its
             // buffer, so the buffer pointer and size read afterward reflect the loaded data.
-            bpk(array, (int)count, -1);
+            SetSize(array, (int)count, -1);
         }
         SerializeElements(archive, (COptionsPage**)*(int*)((int)array + 4), *(int*)((int)array + 8));
     }
@@ -150,7 +150,7 @@ internal partial class Module1
                     chunk = 536870911;
                 }
                 writeCount = chunk;
-                clh(ar, writePtr, writeCount * 4u);
+                ArchiveWrite(ar, writePtr, writeCount * 4u);
                 remainingToWrite = remainingToWrite - writeCount;
                 writePtr = (COptionsPage**)((int)writePtr + (int)(writeCount * 4u));
             }
@@ -172,7 +172,7 @@ internal partial class Module1
                 }
                 readCount = chunk;
                 bytesToRead = readCount * 4u;
-                bytesRead = clg(ar, readPtr, bytesToRead);
+                bytesRead = ArchiveRead(ar, readPtr, bytesToRead);
                 // A short read means the archive ended early, so an archive exception is raised
                 // instead of leaving part of the buffer unfilled.
                 if (bytesRead != bytesToRead)
@@ -188,14 +188,14 @@ internal partial class Module1
     internal static unsafe CRuntimeClass* GetOptionsPageBaseClass()
     {
         CRuntimeClass* runtimeClass;
-        runtimeClass = cre();
+        runtimeClass = GetPropertyPageClass();
         return runtimeClass;
     }
 
     internal static unsafe AFX_MSGMAP* GetOptionsPageMessageMap(COptionsPage* page)
     {
         AFX_MSGMAP* messageMap;
-        messageMap = bpr();
+        messageMap = GetOptionsPageThisMessageMap();
         return messageMap;
     }
 
@@ -224,7 +224,7 @@ internal partial class Module1
         *(sbyte*)info = 0;
         *(sbyte*)((int)info + 1) = 0;
         *(sbyte*)((int)info + 2) = 0;
-        ctd((ATL.CSimpleStringT*)((int)info + 4));
+        InitString((ATL.CSimpleStringT*)((int)info + 4));
         *(sbyte*)((int)info + 8) = 1;
         *(sbyte*)((int)info + 9) = 0;
         *(sbyte*)((int)info + 10) = 0;
@@ -235,8 +235,8 @@ internal partial class Module1
     {
         // The string is assigned before the fields are refreshed, because UpdateData(FALSE) copies
         // the member into the edit control through DoDataExchange.
-        ckj((ATL.CStringW*)((int)page + 900), bbh(configData));
-        ckw((CWnd*)page, 0);
+        AssignString((ATL.CStringW*)((int)page + 900), GetOutputFolder(configData));
+        UpdateData((CWnd*)page, 0);
     }
 
     internal static unsafe void ReleaseSharedPtr(boost.ga* pointer)
@@ -246,7 +246,7 @@ internal partial class Module1
         // A zero count pointer means the shared pointer is empty, so there is nothing to release.
         if (*(int*)count != 0)
         {
-            ayk(*(int*)count);
+            ReleaseSharedCount(*(int*)count);
         }
     }
 
@@ -270,7 +270,7 @@ internal partial class Module1
             {
                 break;
             }
-            itemData = (int)csx((CListCtrl*)((int)page + 736), index);
+            itemData = (int)GetItemData((CListCtrl*)((int)page + 736), index);
             devices = (DeviceArray*)((int)page + 712);
             // The item data is used as an index into the device array; a value outside 0..count-1
             // throws instead of reading past the array.
@@ -285,7 +285,7 @@ internal partial class Module1
             int matches;
             // The match is a string comparison against the device ID text of the entry; the first
             // matching row wins.
-            if (cki((ATL.CStringW*)(*(int*)entry + 12), ckl((ATL.CSimpleStringT*)deviceID)) == 0)
+            if (CompareString((ATL.CStringW*)(*(int*)entry + 12), GetString((ATL.CSimpleStringT*)deviceID)) == 0)
             {
                 matches = 1;
             }
@@ -314,7 +314,7 @@ internal partial class Module1
             int succeeded;
             // Both the state and the mask are the selected bit, so only that bit is set and other
             // item state is left alone.
-            if (csw((CListCtrl*)((int)page + 736), index, 2u, 2u) == 1)
+            if (SetItemState((CListCtrl*)((int)page + 736), index, 2u, 2u) == 1)
             {
                 succeeded = 1;
             }
@@ -333,7 +333,7 @@ internal partial class Module1
 
     internal static unsafe void DestroyDeviceUIInfo(COutputAndMOPage.DeviceUIInfo* info)
     {
-        cke((ATL.CStringW*)((int)info + 4));
+        DestroyString((ATL.CStringW*)((int)info + 4));
     }
 
     internal static unsafe void OutputAndMOPageDoDataExchange(COutputAndMOPage* page, CDataExchange* pDX)
@@ -349,14 +349,14 @@ internal partial class Module1
     internal static unsafe AFX_MSGMAP* GetOutputAndMOPageMessageMap(COutputAndMOPage* page)
     {
         AFX_MSGMAP* messageMap;
-        messageMap = bqx();
+        messageMap = GetOutputAndMOPageThisMessageMap();
         return messageMap;
     }
 
     internal static unsafe void OnDeviceListItemChanged(COutputAndMOPage* page, tagNMHDR* pNMHDR, int* pResult)
     {
         *pResult = 0;
-        bqt(page);
+        UpdateDeviceButtons(page);
     }
 
     internal static unsafe void OnDeviceListItemActivate(COutputAndMOPage* page, tagNMHDR* pNMHDR, int* pResult)
@@ -368,7 +368,7 @@ internal partial class Module1
 
     internal static unsafe void DestroyBrowseFolderWithEditDlg(CBrowseFolderWithEditDlg* dialog)
     {
-        cse((CBrowseFolderDlg*)dialog);
+        DestroyBrowseFolderDlg((CBrowseFolderDlg*)dialog);
     }
 
     internal static unsafe void SerializeArray(DeviceArray* array, CArchive* archive)
@@ -386,13 +386,13 @@ internal partial class Module1
         }
         if (isStoring != 0)
         {
-            clj(archive, (uint)*(int*)((int)array + 8));
+            ArchiveWriteCount(archive, (uint)*(int*)((int)array + 8));
         }
         else
         {
             uint count;
-            count = cli(archive);
-            brv(array, (int)count, -1);
+            count = ArchiveReadCount(archive);
+            SetSize(array, (int)count, -1);
         }
         SerializeElements(archive, (boost.DevicePtr*)*(int*)((int)array + 4), *(int*)((int)array + 8));
     }
@@ -449,7 +449,7 @@ internal partial class Module1
                     chunk = 268435455;
                 }
                 writeCount = chunk;
-                clh(ar, writePtr, writeCount * 8u);
+                ArchiveWrite(ar, writePtr, writeCount * 8u);
                 remainingToWrite = remainingToWrite - writeCount;
                 writePtr = (boost.DevicePtr*)((int)writePtr + (int)(writeCount * 8u));
             }
@@ -471,7 +471,7 @@ internal partial class Module1
                 }
                 readCount = chunk;
                 bytesToRead = readCount * 8u;
-                bytesRead = clg(ar, readPtr, bytesToRead);
+                bytesRead = ArchiveRead(ar, readPtr, bytesToRead);
                 if (bytesRead != bytesToRead)
                 {
                     AfxThrowArchiveException(3, 0);
@@ -532,7 +532,7 @@ internal partial class Module1
                     chunk = 536870911;
                 }
                 writeCount = chunk;
-                clh(ar, writePtr, writeCount * 4u);
+                ArchiveWrite(ar, writePtr, writeCount * 4u);
                 remainingToWrite = remainingToWrite - writeCount;
                 writePtr = (int*)((int)writePtr + (int)(writeCount * 4u));
             }
@@ -554,7 +554,7 @@ internal partial class Module1
                 }
                 readCount = chunk;
                 bytesToRead = readCount * 4u;
-                bytesRead = clg(ar, readPtr, bytesToRead);
+                bytesRead = ArchiveRead(ar, readPtr, bytesToRead);
                 if (bytesRead != bytesToRead)
                 {
                     AfxThrowArchiveException(3, 0);
@@ -587,7 +587,7 @@ internal partial class Module1
         }
         text = (char*)*(int*)pElement2;
         int equal;
-        if (cki(pElement1, text) == 0)
+        if (CompareString(pElement1, text) == 0)
         {
             equal = 1;
         }
@@ -605,7 +605,7 @@ internal partial class Module1
         int result;
         // The bitmap is loaded from whichever module holds the resource ID, so the ID must exist
         // in a loaded resource module.
-        result = cso((CGdiObject*)bitmap, (void*)LoadBitmapW(AfxFindResourceHandle((ushort)nIDResource, 2), (ushort)nIDResource));
+        result = AttachGdiObject((CGdiObject*)bitmap, (void*)LoadBitmapW(AfxFindResourceHandle((ushort)nIDResource, 2), (ushort)nIDResource));
         return result;
     }
 
@@ -626,14 +626,14 @@ internal partial class Module1
     internal static unsafe CRuntimeClass* GetPluginInfoDlgBaseClass()
     {
         CRuntimeClass* runtimeClass;
-        runtimeClass = ckq();
+        runtimeClass = GetDialogClass();
         return runtimeClass;
     }
 
     internal static unsafe AFX_MSGMAP* GetPluginInfoDlgMessageMap(CPluginInfoDlg* dialog)
     {
         AFX_MSGMAP* messageMap;
-        messageMap = bsu();
+        messageMap = GetPluginInfoDlgThisMessageMap();
         return messageMap;
     }
 
@@ -652,7 +652,7 @@ internal partial class Module1
         count = (boost.detail.shared_count*)((int)pointer + 4);
         if (*(int*)count != 0)
         {
-            ayk(*(int*)count);
+            ReleaseSharedCount(*(int*)count);
         }
     }
 
@@ -662,14 +662,14 @@ internal partial class Module1
         count = (boost.detail.shared_count*)((int)pointer + 4);
         if (*(int*)count != 0)
         {
-            ayk(*(int*)count);
+            ReleaseSharedCount(*(int*)count);
         }
     }
 
     internal static unsafe AFX_MSGMAP* GetPluginsPageMessageMap(CPluginsPage* page)
     {
         AFX_MSGMAP* messageMap;
-        messageMap = btm();
+        messageMap = GetPluginsPageThisMessageMap();
         return messageMap;
     }
 
@@ -725,7 +725,7 @@ internal partial class Module1
         {
             enable = 0;
         }
-        ckr(ckk((CWnd*)page, 3162), enable);
+        EnableWindow(GetDlgItem((CWnd*)page, 3162), enable);
         otherCountHwnd = (HWND__*)*(int*)((int)page + 512 + 32);
         otherCount = SendMessageW(otherCountHwnd, 395, 0, 0);
         otherGetHwnd = (HWND__*)*(int*)((int)page + 512 + 32);
@@ -740,10 +740,10 @@ internal partial class Module1
         if (hasSelection)
         {
             // A selection here also clears the selection in the multi-check list, passing -1.
-            ctz((CMultiCheckListCtrl*)((int)page + 688), -1);
+            SelectItem((CMultiCheckListCtrl*)((int)page + 688), -1);
         }
-        ckr(ckk((CWnd*)page, 3167), 0);
-        ckr(ckk((CWnd*)page, 3164), 0);
+        EnableWindow(GetDlgItem((CWnd*)page, 3167), 0);
+        EnableWindow(GetDlgItem((CWnd*)page, 3164), 0);
     }
 
     internal static unsafe void StoreCheckStates(CPluginsPage* page, CCheckListBox* ctlListBox, UIntToBoolMap* searchPluginsMap)
@@ -761,7 +761,7 @@ internal partial class Module1
         for (index = 0; index < count; index = index + 1)
         {
             int checkedFlag;
-            if (cty(ctlListBox, index) != 0)
+            if (GetCheck(ctlListBox, index) != 0)
             {
                 checkedFlag = 1;
             }
@@ -772,7 +772,7 @@ internal partial class Module1
             isChecked = checkedFlag != 0;
             dataHwnd = (HWND__*)*(int*)((int)ctlListBox + 32);
             itemData = (uint)SendMessageW(dataHwnd, 409, (uint)index, 0);
-            *(bool*)bed(searchPluginsMap, itemData) = isChecked;
+            *(bool*)GetMapValue(searchPluginsMap, itemData) = isChecked;
         }
     }
 
@@ -811,7 +811,7 @@ internal partial class Module1
         {
             enable = 0;
         }
-        ckr(ckk((CWnd*)page, 3164), enable);
+        EnableWindow(GetDlgItem((CWnd*)page, 3164), enable);
         otherCountHwnd = (HWND__*)*(int*)((int)page + 336 + 32);
         otherCount = SendMessageW(otherCountHwnd, 395, 0, 0);
         otherGetHwnd = (HWND__*)*(int*)((int)page + 336 + 32);
@@ -829,8 +829,8 @@ internal partial class Module1
         {
             enableOther = 0;
         }
-        ckr(ckk((CWnd*)page, 3167), enableOther);
-        ckr(ckk((CWnd*)page, 3162), 0);
+        EnableWindow(GetDlgItem((CWnd*)page, 3167), enableOther);
+        EnableWindow(GetDlgItem((CWnd*)page, 3162), 0);
     }
 
     internal static unsafe void ToggleFirstListChecks(CPluginsPage* page)
@@ -853,7 +853,7 @@ internal partial class Module1
         count = SendMessageW(countHwnd, 395, 0, 0);
         for (index = 0; index < count; index = index + 1)
         {
-            if (cty(ctlListBox, index) == 0)
+            if (GetCheck(ctlListBox, index) == 0)
             {
                 newCheck = 1;
             }
@@ -863,25 +863,25 @@ internal partial class Module1
             }
             // Inverts every row separately, so checked rows become unchecked and the other way
             // round, instead of setting them all to one state.
-            ctu(ctlListBox, index, newCheck);
+            SetCheck(ctlListBox, index, newCheck);
         }
     }
 
     internal static unsafe void OnSelectAll(CPluginsPage* page)
     {
-        bur(page, true);
+        SetAllChecks(page, true);
     }
 
     internal static unsafe void OnSelectNone(CPluginsPage* page)
     {
-        bur(page, false);
+        SetAllChecks(page, false);
     }
 
     internal static unsafe bool GetSelectedDllId(CPluginsPage* page, uint* uiDllId)
     {
         bool result;
         int selection;
-        selection = ctq((CMultiCheckListCtrl*)((int)page + 688));
+        selection = GetSelectedItem((CMultiCheckListCtrl*)((int)page + 688));
         // A negative selection means nothing is selected, and the output value is left unchanged.
         if (selection < 0)
         {
@@ -889,7 +889,7 @@ internal partial class Module1
         }
         else
         {
-            *(int*)uiDllId = (int)csx((CListCtrl*)((int)page + 688), selection);
+            *(int*)uiDllId = (int)GetItemData((CListCtrl*)((int)page + 688), selection);
             result = true;
         }
         return result;
@@ -901,7 +901,7 @@ internal partial class Module1
         count = (boost.detail.shared_count*)((int)pointer + 4);
         if (*(int*)count != 0)
         {
-            ayk(*(int*)count);
+            ReleaseSharedCount(*(int*)count);
         }
     }
 
@@ -912,7 +912,7 @@ internal partial class Module1
         // list counts as all unchecked.
         if (AreAllUnchecked((CCustomCheckListBox*)((int)page + 336)) && AreAllUnchecked((CCustomCheckListBox*)((int)page + 512)) && AreAllUnchecked((CMultiCheckListCtrl*)((int)page + 688)))
         {
-            cks(warningMessage, 5017u);
+            LoadString(warningMessage, 5017u);
             result = true;
         }
         else
@@ -924,7 +924,7 @@ internal partial class Module1
 
     internal static unsafe void DestroyUpdaters(std.UpdaterVector* updaters)
     {
-        buz(updaters);
+        FreeUpdaters(updaters);
     }
 
     internal static unsafe void PushBackUpdater(std.UpdaterVector* updaters, CPluginStateUpdater* _Val)
@@ -959,14 +959,14 @@ internal partial class Module1
             // the new slot is built.
             if (*(int*)((int)updaters + 4) == *(int*)((int)updaters + 8))
             {
-                bva(updaters, 1u);
+                GrowUpdaters(updaters, 1u);
             }
             // The source is recomputed from the possibly new buffer start using the saved index.
             source = (CPluginStateUpdater*)(*(int*)updaters + (int)(offset * 16u));
             endSlot = (CPluginStateUpdater*)*(int*)((int)updaters + 4);
             if (endSlot != null)
             {
-                copiedInside = bte(endSlot, source);
+                copiedInside = CopyUpdater(endSlot, source);
             }
             else
             {
@@ -978,12 +978,12 @@ internal partial class Module1
         {
             if (*(int*)((int)updaters + 4) == *(int*)((int)updaters + 8))
             {
-                bva(updaters, 1u);
+                GrowUpdaters(updaters, 1u);
             }
             newSlot = (CPluginStateUpdater*)*(int*)((int)updaters + 4);
             if (newSlot != null)
             {
-                copied = bte(newSlot, _Val);
+                copied = CopyUpdater(newSlot, _Val);
             }
             else
             {
@@ -1017,7 +1017,7 @@ internal partial class Module1
             {
                 break;
             }
-            if (0 != cty((CCheckListBox*)ctlListBox, index))
+            if (0 != GetCheck((CCheckListBox*)ctlListBox, index))
             {
                 result = false;
                 break;
@@ -1033,9 +1033,9 @@ internal partial class Module1
         bool result;
         result = true;
         index = 0;
-        while (index < cts(ctlListBox))
+        while (index < GetItemCount(ctlListBox))
         {
-            if (0 != ctx(ctlListBox, index))
+            if (0 != GetCheck(ctlListBox, index))
             {
                 result = false;
                 break;
@@ -1053,9 +1053,9 @@ internal partial class Module1
         }
         if (nIndex >= *(int*)((int)array + 8))
         {
-            bvm(array, nIndex + 1, -1);
+            SetSize(array, nIndex + 1, -1);
         }
-        ckj((ATL.CStringW*)(*(int*)((int)array + 4) + nIndex * 4), newElement);
+        AssignString((ATL.CStringW*)(*(int*)((int)array + 4) + nIndex * 4), newElement);
     }
 
     internal static unsafe void* GetUntypedDeleter(boost.detail.ConverterControlBlock* counted)
@@ -1091,7 +1091,7 @@ internal partial class Module1
     internal static unsafe AFX_MSGMAP* GetRadioAndWishPageMessageMap(CRadioAndWishPage* page)
     {
         AFX_MSGMAP* messageMap;
-        messageMap = bwc();
+        messageMap = GetRadioAndWishPageThisMessageMap();
         return messageMap;
     }
 
@@ -1105,26 +1105,26 @@ internal partial class Module1
 
     internal static unsafe int RadioAndWishPageInitDialog(CRadioAndWishPage* page)
     {
-        ckb((CDialog*)page);
-        ckw((CWnd*)page, 0);
+        DialogOnInitDialog((CDialog*)page);
+        UpdateData((CWnd*)page, 0);
         // Radio controls are hidden when the radio feature is absent, while the wish controls
         // below are disabled, so the wish controls stay visible.
         if (!TormeraComponents.TormeraInfo.Instance.HasRadio)
         {
-            cka(ckk((CWnd*)page, 3296), 0);
-            cka(ckk((CWnd*)page, 3298), 0);
-            cka(ckk((CWnd*)page, 3299), 0);
-            cka(ckk((CWnd*)page, 3297), 0);
+            ShowWindow(GetDlgItem((CWnd*)page, 3296), 0);
+            ShowWindow(GetDlgItem((CWnd*)page, 3298), 0);
+            ShowWindow(GetDlgItem((CWnd*)page, 3299), 0);
+            ShowWindow(GetDlgItem((CWnd*)page, 3297), 0);
         }
         if (!TormeraComponents.TormeraInfo.Instance.HasWishes)
         {
-            ckr(ckk((CWnd*)page, 3044), 0);
-            ckr(ckk((CWnd*)page, 3303), 0);
-            ckr(ckk((CWnd*)page, 3302), 0);
-            ckr(ckk((CWnd*)page, 3293), 0);
+            EnableWindow(GetDlgItem((CWnd*)page, 3044), 0);
+            EnableWindow(GetDlgItem((CWnd*)page, 3303), 0);
+            EnableWindow(GetDlgItem((CWnd*)page, 3302), 0);
+            EnableWindow(GetDlgItem((CWnd*)page, 3293), 0);
         }
         // The page state is refreshed after the controls are shown, hidden or disabled.
-        bwo(page);
+        RefreshPageState(page);
         int result;
         result = 1;
         return result;
@@ -1133,7 +1133,7 @@ internal partial class Module1
     internal static unsafe void RadioAndWishPageLoadConfig(CRadioAndWishPage* page, CConfigData* configData)
     {
         int checkState;
-        if (bbm(configData))
+        if (GetDownloadOneResultPerPlugin(configData))
         {
             checkState = 1;
         }
@@ -1142,17 +1142,17 @@ internal partial class Module1
             checkState = 0;
         }
         *(int*)((int)page + 576) = checkState;
-        ckw((CWnd*)page, 0);
+        UpdateData((CWnd*)page, 0);
     }
 
     internal static unsafe void OnRadioStationsRestrictions(CRadioAndWishPage* page)
     {
-        baj((PageDialogRoot*)((int)page + 184)).getTormeraKernel().ShowRadioStationsRestrictionsDialog();
+        GetOptionsDialogTarget((PageDialogRoot*)((int)page + 184)).getTormeraKernel().ShowRadioStationsRestrictionsDialog();
     }
 
     internal static unsafe void OnWishlistSettings(CRadioAndWishPage* page)
     {
-        TormeraComponents.TormeraGUICallbacks.Action_ShowWishlistSettingsDialogFromOptions.Invoke(bkc((PageDialogRoot*)((int)page + 184)));
+        TormeraComponents.TormeraGUICallbacks.Action_ShowWishlistSettingsDialogFromOptions.Invoke(GetOptionsDialog((PageDialogRoot*)((int)page + 184)));
         int checkState;
         // The checkbox is read again after the settings dialog closes because that dialog may have
         // changed the same setting.
@@ -1165,13 +1165,13 @@ internal partial class Module1
             checkState = 0;
         }
         *(int*)((int)page + 576) = checkState;
-        ckw((CWnd*)page, 0);
-        bwo(page);
+        UpdateData((CWnd*)page, 0);
+        RefreshPageState(page);
     }
 
     internal static unsafe void OnFilterSettingsAdvanced(CRadioAndWishPage* page)
     {
-        baj((PageDialogRoot*)((int)page + 184)).getTormeraKernel().ShowFilterSettingsAdvancedDialog();
+        GetOptionsDialogTarget((PageDialogRoot*)((int)page + 184)).getTormeraKernel().ShowFilterSettingsAdvancedDialog();
     }
 
     internal static unsafe void OnClearWishResults(CRadioAndWishPage* page)
@@ -1188,7 +1188,7 @@ internal partial class Module1
             isFirstFormat = 0;
         }
         TormeraComponents.Wishes.ClipIdFilter.Instance.clearResults(isFirstFormat != 0);
-        bwo(page);
+        RefreshPageState(page);
     }
 
     [System.Security.SecurityCritical]
@@ -1216,13 +1216,13 @@ internal partial class Module1
     internal static unsafe void RegisterAtExit()
     {
         // Registers the static cleanup routine so it runs when the module unloads.
-        _atexit_m(&bya);
+        _atexit_m(&FreeModuleHolder);
     }
 
     internal static unsafe AFX_MSGMAP* GetUISettingsPageMessageMap(CUISettingsPage* page)
     {
         AFX_MSGMAP* messageMap;
-        messageMap = byc();
+        messageMap = GetUISettingsPageThisMessageMap();
         return messageMap;
     }
 
@@ -1235,56 +1235,56 @@ internal partial class Module1
         DDX_Control(pDX, 3032, (CWnd*)((int)page + 736));
         // Optional controls are only bound when they exist in the dialog template, because
         // DDX_Control fails on a missing control ID.
-        if (!(0 == (int)ckk((CWnd*)page, 3035)))
+        if (!(0 == (int)GetDlgItem((CWnd*)page, 3035)))
         {
             DDX_Control(pDX, 3035, (CWnd*)((int)page + 1248));
         }
-        if (!(0 == (int)ckk((CWnd*)page, 3300)))
+        if (!(0 == (int)GetDlgItem((CWnd*)page, 3300)))
         {
             DDX_Control(pDX, 3300, (CWnd*)((int)page + 1376));
             DDX_Check(pDX, 3300, (int*)((int)page + 2656));
         }
-        if (!(0 == (int)ckk((CWnd*)page, 3303)))
+        if (!(0 == (int)GetDlgItem((CWnd*)page, 3303)))
         {
             DDX_Control(pDX, 3303, (CWnd*)((int)page + 1504));
             DDX_Check(pDX, 3303, (int*)((int)page + 2660));
         }
-        if (!(0 == (int)ckk((CWnd*)page, 3305)))
+        if (!(0 == (int)GetDlgItem((CWnd*)page, 3305)))
         {
             DDX_Control(pDX, 3305, (CWnd*)((int)page + 1632));
             DDX_Check(pDX, 3305, (int*)((int)page + 2664));
         }
-        if (!(0 == (int)ckk((CWnd*)page, 3306)))
+        if (!(0 == (int)GetDlgItem((CWnd*)page, 3306)))
         {
             DDX_Control(pDX, 3306, (CWnd*)((int)page + 1760));
             DDX_Check(pDX, 3306, (int*)((int)page + 2668));
         }
-        if (!(0 == (int)ckk((CWnd*)page, 3307)))
+        if (!(0 == (int)GetDlgItem((CWnd*)page, 3307)))
         {
             DDX_Control(pDX, 3307, (CWnd*)((int)page + 1888));
             DDX_Check(pDX, 3307, (int*)((int)page + 2672));
         }
-        if (!(0 == (int)ckk((CWnd*)page, 3309)))
+        if (!(0 == (int)GetDlgItem((CWnd*)page, 3309)))
         {
             DDX_Control(pDX, 3309, (CWnd*)((int)page + 2016));
             DDX_Check(pDX, 3309, (int*)((int)page + 2676));
         }
-        if (!(0 == (int)ckk((CWnd*)page, 3310)))
+        if (!(0 == (int)GetDlgItem((CWnd*)page, 3310)))
         {
             DDX_Control(pDX, 3310, (CWnd*)((int)page + 2144));
             DDX_Check(pDX, 3310, (int*)((int)page + 2680));
         }
-        if (!(0 == (int)ckk((CWnd*)page, 3311)))
+        if (!(0 == (int)GetDlgItem((CWnd*)page, 3311)))
         {
             DDX_Control(pDX, 3311, (CWnd*)((int)page + 2272));
             DDX_Check(pDX, 3311, (int*)((int)page + 2684));
         }
-        if (!(0 == (int)ckk((CWnd*)page, 3312)))
+        if (!(0 == (int)GetDlgItem((CWnd*)page, 3312)))
         {
             DDX_Control(pDX, 3312, (CWnd*)((int)page + 2400));
             DDX_Check(pDX, 3312, (int*)((int)page + 2688));
         }
-        if (!(0 == (int)ckk((CWnd*)page, 3320)))
+        if (!(0 == (int)GetDlgItem((CWnd*)page, 3320)))
         {
             DDX_Control(pDX, 3320, (CWnd*)((int)page + 2528));
             DDX_Check(pDX, 3320, (int*)((int)page + 2692));
@@ -1293,7 +1293,7 @@ internal partial class Module1
 
     internal static unsafe int UISettingsPageInitDialog(CUISettingsPage* page)
     {
-        ckb((CDialog*)page);
+        DialogOnInitDialog((CDialog*)page);
         int result;
         result = 1;
         return result;

@@ -10,7 +10,7 @@ internal unsafe sealed class PageClass : WindowClass
 
 internal partial class Module1
 {
-    // The module's static gcroot holder: allocated at module start-up, freed at exit by bya.
+    // The module's static gcroot holder: allocated at module start-up, freed at exit by FreeModuleHolder.
     internal static unsafe ModuleRoot* ModuleHolder;
     private static unsafe AFX_MSGMAP* OptionsPageMap;
     private static unsafe AFX_MSGMAP* OutputAndMOPageMap;
@@ -26,7 +26,7 @@ internal partial class Module1
         RegisterAtExit();
     }
 
-    internal static unsafe void bya()
+    internal static unsafe void FreeModuleHolder()
     {
         FreeHandle(ModuleHolder);
     }
@@ -66,7 +66,7 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe AFX_MSGMAP* bpr()
+    internal static unsafe AFX_MSGMAP* GetOptionsPageThisMessageMap()
     {
         AFX_MSGMAP* result;
         // CPropertyPage adds no entries routed here, so COptionsPage's map leads on to CDialog's.
@@ -78,20 +78,20 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe AFX_MSGMAP* bqx()
+    internal static unsafe AFX_MSGMAP* GetOutputAndMOPageThisMessageMap()
     {
         AFX_MSGMAP* result;
         // WM_NOTIFY (78): LVN_ITEMCHANGED and LVN_ITEMACTIVATE of the device list.
         if (OutputAndMOPageMap == null)
         {
-            OutputAndMOPageMap = NewMessageMap(&bpr, new uint[] { 78, unchecked((uint)-101), 3262, AfxSig_vNMHDRpl, 78, unchecked((uint)-114), 3262, AfxSig_vNMHDRpl },
+            OutputAndMOPageMap = NewMessageMap(&GetOptionsPageThisMessageMap, new uint[] { 78, unchecked((uint)-101), 3262, AfxSig_vNMHDRpl, 78, unchecked((uint)-114), 3262, AfxSig_vNMHDRpl },
                 new void*[] { (delegate*<COutputAndMOPage*, tagNMHDR*, int*, void>)&OnDeviceListItemChanged, (delegate*<COutputAndMOPage*, tagNMHDR*, int*, void>)&OnDeviceListItemActivate });
         }
         result = OutputAndMOPageMap;
         return result;
     }
 
-    internal static unsafe AFX_MSGMAP* bsu()
+    internal static unsafe AFX_MSGMAP* GetPluginInfoDlgThisMessageMap()
     {
         AFX_MSGMAP* result;
         if (PluginInfoDlgMap == null)
@@ -102,13 +102,13 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe AFX_MSGMAP* btm()
+    internal static unsafe AFX_MSGMAP* GetPluginsPageThisMessageMap()
     {
         AFX_MSGMAP* result;
         // WM_COMMAND (273): LBN_SELCHANGE (1) of both lists, BN_CLICKED (0) of the buttons.
         if (PluginsPageMap == null)
         {
-            PluginsPageMap = NewMessageMap(&bpr, new uint[] { 273, 1, 3159, AfxSig_vv, 273, 1, 3160, AfxSig_vv, 273, 0, 3161, AfxSig_vv, 273, 0, 3163, AfxSig_vv, 273, 0, 3165, AfxSig_vv, 273, 0, 3166, AfxSig_vv },
+            PluginsPageMap = NewMessageMap(&GetOptionsPageThisMessageMap, new uint[] { 273, 1, 3159, AfxSig_vv, 273, 1, 3160, AfxSig_vv, 273, 0, 3161, AfxSig_vv, 273, 0, 3163, AfxSig_vv, 273, 0, 3165, AfxSig_vv, 273, 0, 3166, AfxSig_vv },
                 new void*[] { (delegate*<CPluginsPage*, void>)&OnFirstListSelChange, (delegate*<CPluginsPage*, void>)&OnSecondListSelChange, (delegate*<CPluginsPage*, void>)&ToggleFirstListChecks,
                     (delegate*<CPluginsPage*, void>)&ToggleSecondListChecks, (delegate*<CPluginsPage*, void>)&OnSelectAll, (delegate*<CPluginsPage*, void>)&OnSelectNone });
         }
@@ -116,12 +116,12 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe AFX_MSGMAP* bwc()
+    internal static unsafe AFX_MSGMAP* GetRadioAndWishPageThisMessageMap()
     {
         AFX_MSGMAP* result;
         if (RadioAndWishPageMap == null)
         {
-            RadioAndWishPageMap = NewMessageMap(&bpr, new uint[] { 273, 0, 3297, AfxSig_vv, 273, 0, 3044, AfxSig_vv, 273, 0, 3034, AfxSig_vv, 273, 0, 3302, AfxSig_vv },
+            RadioAndWishPageMap = NewMessageMap(&GetOptionsPageThisMessageMap, new uint[] { 273, 0, 3297, AfxSig_vv, 273, 0, 3044, AfxSig_vv, 273, 0, 3034, AfxSig_vv, 273, 0, 3302, AfxSig_vv },
                 new void*[] { (delegate*<CRadioAndWishPage*, void>)&OnRadioStationsRestrictions, (delegate*<CRadioAndWishPage*, void>)&OnWishlistSettings,
                     (delegate*<CRadioAndWishPage*, void>)&OnFilterSettingsAdvanced, (delegate*<CRadioAndWishPage*, void>)&OnClearWishResults });
         }
@@ -129,18 +129,18 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe AFX_MSGMAP* byc()
+    internal static unsafe AFX_MSGMAP* GetUISettingsPageThisMessageMap()
     {
         AFX_MSGMAP* result;
         if (UISettingsPageMap == null)
         {
-            UISettingsPageMap = NewMessageMap(&bpr, new uint[0], new void*[0]);
+            UISettingsPageMap = NewMessageMap(&GetOptionsPageThisMessageMap, new uint[0], new void*[0]);
         }
         result = UISettingsPageMap;
         return result;
     }
 
-    internal static unsafe void bqt(COutputAndMOPage* page)
+    internal static unsafe void UpdateDeviceButtons(COutputAndMOPage* page)
     {
         __POSITION* position;
         HWND__* listHwnd;
@@ -153,11 +153,11 @@ internal partial class Module1
         {
             enable = 1;
         }
-        ckr(ckk((CWnd*)page, 3257), enable);
-        ckr(ckk((CWnd*)page, 3293), enable);
+        EnableWindow(GetDlgItem((CWnd*)page, 3257), enable);
+        EnableWindow(GetDlgItem((CWnd*)page, 3293), enable);
     }
 
-    internal static unsafe void bur(CPluginsPage* page, bool check)
+    internal static unsafe void SetAllChecks(CPluginsPage* page, bool check)
     {
         int index;
         int count;
@@ -166,12 +166,12 @@ internal partial class Module1
             count = SendMessageW((HWND__*)*(int*)((int)page + listOffset + 32), 395, 0, 0);
             for (index = 0; index < count; index = index + 1)
             {
-                ctu((CCheckListBox*)((int)page + listOffset), index, check ? 1 : 0);
+                SetCheck((CCheckListBox*)((int)page + listOffset), index, check ? 1 : 0);
             }
         }
     }
 
-    internal static unsafe void bwo(CRadioAndWishPage* page)
+    internal static unsafe void RefreshPageState(CRadioAndWishPage* page)
     {
         int enable;
         enable = 0;
@@ -180,38 +180,38 @@ internal partial class Module1
         {
             enable = 1;
         }
-        ckr(ckk((CWnd*)page, 3302), enable);
+        EnableWindow(GetDlgItem((CWnd*)page, 3302), enable);
     }
 
-    internal static unsafe ATL.CStringW* bbh(CConfigData* configData)
+    internal static unsafe ATL.CStringW* GetOutputFolder(CConfigData* configData)
     {
         ATL.CStringW* result;
         result = (ATL.CStringW*)configData;
         return result;
     }
 
-    internal static unsafe bool bbm(CConfigData* configData)
+    internal static unsafe bool GetDownloadOneResultPerPlugin(CConfigData* configData)
     {
         bool result;
         result = *(byte*)((int)configData + 4) != 0;
         return result;
     }
 
-    internal static unsafe ManagedInterfaces.ITormeraOptionsDialog baj(PageDialogRoot* holder)
+    internal static unsafe ManagedInterfaces.ITormeraOptionsDialog GetOptionsDialogTarget(PageDialogRoot* holder)
     {
         ManagedInterfaces.ITormeraOptionsDialog result;
         result = GetOptionsDialogTarget((OptionsDialogRoot*)holder);
         return result;
     }
 
-    internal static unsafe ManagedInterfaces.ITormeraOptionsDialog bkc(PageDialogRoot* holder)
+    internal static unsafe ManagedInterfaces.ITormeraOptionsDialog GetOptionsDialog(PageDialogRoot* holder)
     {
         ManagedInterfaces.ITormeraOptionsDialog result;
         result = GetOptionsDialog((OptionsDialogRoot*)holder);
         return result;
     }
 
-    internal static unsafe CPluginStateUpdater* bte(CPluginStateUpdater* destination, CPluginStateUpdater* source)
+    internal static unsafe CPluginStateUpdater* CopyUpdater(CPluginStateUpdater* destination, CPluginStateUpdater* source)
     {
         CPluginStateUpdater* result;
         *destination = *source;
@@ -219,14 +219,14 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe int cts(CMultiCheckListCtrl* list)
+    internal static unsafe int GetItemCount(CMultiCheckListCtrl* list)
     {
         int result;
         result = SendMessageW((HWND__*)*(int*)((int)list + 32), 4100, 0, 0);
         return result;
     }
 
-    internal static unsafe int ctx(CMultiCheckListCtrl* list, int row)
+    internal static unsafe int GetCheck(CMultiCheckListCtrl* list, int row)
     {
         int result;
         // The check is the row's state image: 1 unchecked, 2 checked.
@@ -234,19 +234,19 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe int ctq(CMultiCheckListCtrl* list)
+    internal static unsafe int GetSelectedItem(CMultiCheckListCtrl* list)
     {
         int result;
         result = SendMessageW((HWND__*)*(int*)((int)list + 32), 4108, uint.MaxValue, 2);
         return result;
     }
 
-    internal static unsafe void ctz(CMultiCheckListCtrl* list, int row)
+    internal static unsafe void SelectItem(CMultiCheckListCtrl* list, int row)
     {
-        csw((CListCtrl*)list, -1, 0, 2);
+        SetItemState((CListCtrl*)list, -1, 0, 2);
         if (row >= 0)
         {
-            csw((CListCtrl*)list, row, 2, 2);
+            SetItemState((CListCtrl*)list, row, 2, 2);
         }
     }
 
@@ -263,9 +263,9 @@ internal partial class Module1
     {
         COutputAndMOPage* result;
         result = (COutputAndMOPage*)NewOptionsPage((uint)sizeof(COutputAndMOPage), dialog);
-        ctd((ATL.CSimpleStringT*)((int)result + 900));
+        InitString((ATL.CSimpleStringT*)((int)result + 900));
         CreateDialogWindow((CWnd*)result, "output", new PageClass { GetMessageMap = (delegate*<COutputAndMOPage*, AFX_MSGMAP*>)&GetOutputAndMOPageMessageMap,
-            DoDataExchange = (delegate*<COutputAndMOPage*, CDataExchange*, void>)&OutputAndMOPageDoDataExchange, OnInitDialog = (delegate*<CDialog*, int>)&ckb,
+            DoDataExchange = (delegate*<COutputAndMOPage*, CDataExchange*, void>)&OutputAndMOPageDoDataExchange, OnInitDialog = (delegate*<CDialog*, int>)&DialogOnInitDialog,
             HasWarning = (delegate*<COptionsPage*, ATL.CStringW*, bool>)&OptionsPageHasWarning, LoadConfig = (delegate*<COutputAndMOPage*, CConfigData*, void>)&OutputAndMOPageLoadConfig });
         return result;
     }
@@ -275,7 +275,7 @@ internal partial class Module1
         CPluginsPage* result;
         result = (CPluginsPage*)NewOptionsPage((uint)sizeof(CPluginsPage), dialog);
         CreateDialogWindow((CWnd*)result, "plugins", new PageClass { GetMessageMap = (delegate*<CPluginsPage*, AFX_MSGMAP*>)&GetPluginsPageMessageMap,
-            DoDataExchange = (delegate*<CPluginsPage*, CDataExchange*, void>)&PluginsPageDoDataExchange, OnInitDialog = (delegate*<CDialog*, int>)&ckb,
+            DoDataExchange = (delegate*<CPluginsPage*, CDataExchange*, void>)&PluginsPageDoDataExchange, OnInitDialog = (delegate*<CDialog*, int>)&DialogOnInitDialog,
             HasWarning = (delegate*<CPluginsPage*, ATL.CStringW*, bool>)&PluginsPageHasWarning });
         return result;
     }
@@ -305,7 +305,7 @@ internal partial class Module1
         CPluginInfoDlg* result;
         result = (CPluginInfoDlg*)@new((uint)sizeof(CPluginInfoDlg));
         CreateDialogWindow((CWnd*)result, "info", new WindowClass { GetMessageMap = (delegate*<CPluginInfoDlg*, AFX_MSGMAP*>)&GetPluginInfoDlgMessageMap,
-            DoDataExchange = (delegate*<CPluginInfoDlg*, CDataExchange*, void>)&PluginInfoDlgDoDataExchange, OnInitDialog = (delegate*<CDialog*, int>)&ckb });
+            DoDataExchange = (delegate*<CPluginInfoDlg*, CDataExchange*, void>)&PluginInfoDlgDoDataExchange, OnInitDialog = (delegate*<CDialog*, int>)&DialogOnInitDialog });
         return result;
     }
 }

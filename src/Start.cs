@@ -31,7 +31,7 @@ internal partial class Module1
         OpenPages["ui"] = (int)CreateUISettingsPage(dialog);
         OpenPages["info"] = (int)CreatePluginInfoDlg();
         configData = (CConfigData*)@new((uint)sizeof(CConfigData));
-        ctd((ATL.CSimpleStringT*)configData);
+        InitString((ATL.CSimpleStringT*)configData);
         SetString((ATL.CStringW*)configData, outputFolder);
         *(bool*)((int)configData + 4) = ManagedConfig.PostProcessingConfig.Instance.DownloadOneResultPerPlugin;
         foreach (int page in OpenPages.Values)
@@ -101,17 +101,17 @@ internal partial class Module1
                     UserClick(control);
                     break;
                 case "ok":
-                    ckw((CWnd*)page, 1);
+                    UpdateData((CWnd*)page, 1);
                     pageClass = WindowOf((void*)page).Class as PageClass;
                     if (pageClass != null)
                     {
                         warning = (ATL.CStringW*)@new(4);
-                        ctd((ATL.CSimpleStringT*)warning);
+                        InitString((ATL.CSimpleStringT*)warning);
                         if (((delegate*<void*, ATL.CStringW*, bool>)pageClass.HasWarning)((void*)page, warning))
                         {
-                            result = "warning: " + new string(ckl((ATL.CSimpleStringT*)warning)) + "\n";
+                            result = "warning: " + new string(GetString((ATL.CSimpleStringT*)warning)) + "\n";
                         }
-                        cke(warning);
+                        DestroyString(warning);
                         delete(warning, 4);
                     }
                     break;

@@ -37,12 +37,12 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe void clh(CArchive* archive, void* data, uint count)
+    internal static unsafe void ArchiveWrite(CArchive* archive, void* data, uint count)
     {
         new UnmanagedMemoryStream((byte*)data, count).CopyTo(ArchiveStream(archive));
     }
 
-    internal static unsafe uint clg(CArchive* archive, void* data, uint count)
+    internal static unsafe uint ArchiveRead(CArchive* archive, void* data, uint count)
     {
         uint result;
         byte[] bytes;
@@ -52,24 +52,24 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe void clj(CArchive* archive, uint count)
+    internal static unsafe void ArchiveWriteCount(CArchive* archive, uint count)
     {
         ushort word;
         // A count below 0xFFFF is one word; a larger one is the word 0xFFFF and then a double word.
         word = count < 65535 ? (ushort)count : (ushort)65535;
-        clh(archive, &word, 2);
+        ArchiveWrite(archive, &word, 2);
         if (word == 65535)
         {
-            clh(archive, &count, 4);
+            ArchiveWrite(archive, &count, 4);
         }
     }
 
-    internal static unsafe uint cli(CArchive* archive)
+    internal static unsafe uint ArchiveReadCount(CArchive* archive)
     {
         uint result;
         ushort word;
         result = 0;
-        if (clg(archive, &word, 2) != 2 || word == 65535 && clg(archive, &result, 4) != 4)
+        if (ArchiveRead(archive, &word, 2) != 2 || word == 65535 && ArchiveRead(archive, &result, 4) != 4)
         {
             AfxThrowArchiveException(3, 0);
         }
@@ -113,12 +113,12 @@ internal partial class Module1
         *(int*)(array + 8) = newSize;
     }
 
-    internal static unsafe void bpk(PageArray* array, int newSize, int growBy)
+    internal static unsafe void SetSize(PageArray* array, int newSize, int growBy)
     {
         ResizeArray((int)array, newSize, 4);
     }
 
-    internal static unsafe void brv(DeviceArray* array, int newSize, int growBy)
+    internal static unsafe void SetSize(DeviceArray* array, int newSize, int growBy)
     {
         int index;
         int count;
@@ -127,29 +127,29 @@ internal partial class Module1
             count = *(int*)(*(int*)((int)array + 4) + index * 8 + 4);
             if (count != 0)
             {
-                ayk(count);
+                ReleaseSharedCount(count);
             }
         }
         ResizeArray((int)array, newSize, 8);
     }
 
-    internal static unsafe void bvm(StringArray* array, int newSize, int growBy)
+    internal static unsafe void SetSize(StringArray* array, int newSize, int growBy)
     {
         int index;
         int size;
         size = *(int*)((int)array + 8);
         for (index = newSize; index < size; index = index + 1)
         {
-            cke((ATL.CStringW*)(*(int*)((int)array + 4) + index * 4));
+            DestroyString((ATL.CStringW*)(*(int*)((int)array + 4) + index * 4));
         }
         ResizeArray((int)array, newSize, 4);
         for (index = size; index < newSize; index = index + 1)
         {
-            ctd((ATL.CSimpleStringT*)(*(int*)((int)array + 4) + index * 4));
+            InitString((ATL.CSimpleStringT*)(*(int*)((int)array + 4) + index * 4));
         }
     }
 
-    internal static unsafe bool* bed(UIntToBoolMap* map, uint key)
+    internal static unsafe bool* GetMapValue(UIntToBoolMap* map, uint key)
     {
         bool* result;
         int node;
@@ -170,7 +170,7 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe void bva(std.UpdaterVector* vector, uint count)
+    internal static unsafe void GrowUpdaters(std.UpdaterVector* vector, uint count)
     {
         int first;
         int size;
@@ -185,7 +185,7 @@ internal partial class Module1
         storage = (int)@new((uint)(capacity * 16));
         for (index = 0; index < size; index = index + 1)
         {
-            bte((CPluginStateUpdater*)(storage + index * 16), (CPluginStateUpdater*)(first + index * 16));
+            CopyUpdater((CPluginStateUpdater*)(storage + index * 16), (CPluginStateUpdater*)(first + index * 16));
         }
         delete((void*)first, 0);
         *(int*)vector = storage;
@@ -193,7 +193,7 @@ internal partial class Module1
         *(int*)((int)vector + 8) = storage + capacity * 16;
     }
 
-    internal static unsafe void buz(std.UpdaterVector* vector)
+    internal static unsafe void FreeUpdaters(std.UpdaterVector* vector)
     {
         delete((void*)*(int*)vector, 0);
         *(int*)vector = 0;
@@ -201,7 +201,7 @@ internal partial class Module1
         *(int*)((int)vector + 8) = 0;
     }
 
-    internal static unsafe void ayk(int block)
+    internal static unsafe void ReleaseSharedCount(int block)
     {
         // The last owner disposes the object through the block's table; the block goes with the last
         // weak count, which the owners together hold one of.
@@ -235,7 +235,7 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe CRuntimeClass* ckq()
+    internal static unsafe CRuntimeClass* GetDialogClass()
     {
         CRuntimeClass* result;
         if (DialogRuntimeClass == null)
@@ -246,19 +246,19 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe CRuntimeClass* cre()
+    internal static unsafe CRuntimeClass* GetPropertyPageClass()
     {
         CRuntimeClass* result;
         if (PropertyPageRuntimeClass == null)
         {
-            PropertyPageRuntimeClass = NewRuntimeClass("CPropertyPage", ckq());
+            PropertyPageRuntimeClass = NewRuntimeClass("CPropertyPage", GetDialogClass());
         }
         result = PropertyPageRuntimeClass;
         return result;
     }
 
-    internal static unsafe void cse(CBrowseFolderDlg* dialog)
+    internal static unsafe void DestroyBrowseFolderDlg(CBrowseFolderDlg* dialog)
     {
-        cke((ATL.CStringW*)dialog);
+        DestroyString((ATL.CStringW*)dialog);
     }
 }

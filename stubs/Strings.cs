@@ -33,44 +33,44 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe void ctd(ATL.CSimpleStringT* text)
+    internal static unsafe void InitString(ATL.CSimpleStringT* text)
     {
         // An empty string has a buffer too, holding only the terminating NUL.
         *(int*)text = (int)@new(2);
     }
 
-    internal static unsafe void cke(ATL.CStringW* text)
+    internal static unsafe void DestroyString(ATL.CStringW* text)
     {
         delete((void*)*(int*)text, 0);
         *(int*)text = 0;
     }
 
-    internal static unsafe ATL.CStringW* ckj(ATL.CStringW* text, ATL.CStringW* source)
+    internal static unsafe ATL.CStringW* AssignString(ATL.CStringW* text, ATL.CStringW* source)
     {
         ATL.CStringW* result;
         if (text != source)
         {
-            SetString(text, new string(ckl((ATL.CSimpleStringT*)source)));
+            SetString(text, new string(GetString((ATL.CSimpleStringT*)source)));
         }
         result = text;
         return result;
     }
 
-    internal static unsafe char* ckl(ATL.CSimpleStringT* text)
+    internal static unsafe char* GetString(ATL.CSimpleStringT* text)
     {
         char* result;
         result = (char*)*(int*)text;
         return result;
     }
 
-    internal static unsafe int cki(ATL.CStringW* text, char* other)
+    internal static unsafe int CompareString(ATL.CStringW* text, char* other)
     {
         int result;
-        result = Math.Sign(string.CompareOrdinal(new string(ckl((ATL.CSimpleStringT*)text)), new string(other)));
+        result = Math.Sign(string.CompareOrdinal(new string(GetString((ATL.CSimpleStringT*)text)), new string(other)));
         return result;
     }
 
-    internal static unsafe int cks(ATL.CStringW* text, uint id)
+    internal static unsafe int LoadString(ATL.CStringW* text, uint id)
     {
         int result;
         string[] words;
@@ -122,7 +122,7 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe int cso(CGdiObject* gdiObject, void* handle)
+    internal static unsafe int AttachGdiObject(CGdiObject* gdiObject, void* handle)
     {
         int result;
         result = 0;

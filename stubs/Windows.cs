@@ -126,10 +126,10 @@ internal partial class Module1
         }
         else
         {
-            csw((CListCtrl*)control.Object, -1, 0, 2);
+            SetItemState((CListCtrl*)control.Object, -1, 0, 2);
             if (row >= 0)
             {
-                csw((CListCtrl*)control.Object, row, 2, 2);
+                SetItemState((CListCtrl*)control.Object, row, 2, 2);
             }
             RouteNotification(control, 78, unchecked((uint)-101));
         }
@@ -157,7 +157,7 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe CWnd* ckk(CWnd* wnd, int id)
+    internal static unsafe CWnd* GetDlgItem(CWnd* wnd, int id)
     {
         CWnd* result;
         Window control;
@@ -166,17 +166,17 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe void ckr(CWnd* wnd, int enable)
+    internal static unsafe void EnableWindow(CWnd* wnd, int enable)
     {
         WindowOf(wnd).Enabled = enable != 0;
     }
 
-    internal static unsafe void cka(CWnd* wnd, int show)
+    internal static unsafe void ShowWindow(CWnd* wnd, int show)
     {
         WindowOf(wnd).Visible = show != 0;
     }
 
-    internal static unsafe void ckw(CWnd* wnd, int saveAndValidate)
+    internal static unsafe void UpdateData(CWnd* wnd, int saveAndValidate)
     {
         int* exchange = stackalloc int[2];
         exchange[0] = saveAndValidate;
@@ -184,10 +184,10 @@ internal partial class Module1
         ((delegate*<void*, CDataExchange*, void>)WindowOf(wnd).Class.DoDataExchange)(wnd, (CDataExchange*)exchange);
     }
 
-    internal static unsafe int ckb(CDialog* dialog)
+    internal static unsafe int DialogOnInitDialog(CDialog* dialog)
     {
         int result;
-        ckw((CWnd*)dialog, 0);
+        UpdateData((CWnd*)dialog, 0);
         result = 1;
         return result;
     }
@@ -196,7 +196,7 @@ internal partial class Module1
     internal static unsafe CWnd* DialogItem(CDataExchange* pDX, int id)
     {
         CWnd* result;
-        result = ckk((CWnd*)*((int*)pDX + 1), id);
+        result = GetDlgItem((CWnd*)*((int*)pDX + 1), id);
         if (result == null)
         {
             throw new InvalidOperationException("the dialog has no control " + id);
@@ -219,7 +219,7 @@ internal partial class Module1
         }
         else
         {
-            control.Text = new string(ckl((ATL.CSimpleStringT*)value));
+            control.Text = new string(GetString((ATL.CSimpleStringT*)value));
         }
     }
 
@@ -291,14 +291,14 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe uint csx(CListCtrl* list, int row)
+    internal static unsafe uint GetItemData(CListCtrl* list, int row)
     {
         uint result;
         result = (uint)WindowOf(list).Rows[row].Data;
         return result;
     }
 
-    internal static unsafe int csw(CListCtrl* list, int row, uint state, uint mask)
+    internal static unsafe int SetItemState(CListCtrl* list, int row, uint state, uint mask)
     {
         int result;
         int index;
@@ -316,14 +316,14 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe int cty(CCheckListBox* list, int row)
+    internal static unsafe int GetCheck(CCheckListBox* list, int row)
     {
         int result;
         result = WindowOf(list).Rows[row].Check;
         return result;
     }
 
-    internal static unsafe void ctu(CCheckListBox* list, int row, int check)
+    internal static unsafe void SetCheck(CCheckListBox* list, int row, int check)
     {
         WindowOf(list).Rows[row].Check = check;
     }

@@ -24,10 +24,10 @@ public unsafe class HelperTests
         CArchive* storing = (CArchive*)Module1.@new(32);
         Module1.InitArchive(storing, 0, stored);
         PageArray* pages = (PageArray*)Module1.@new(20);
-        Module1.bpk(pages, 2, -1);
+        Module1.SetSize(pages, 2, -1);
         *(int*)*(int*)((int)pages + 4) = 0x1234;
         DeviceArray* devices = (DeviceArray*)Module1.@new(20);
-        Module1.brv(devices, 1, -1);
+        Module1.SetSize(devices, 1, -1);
         *(int*)*(int*)((int)devices + 4) = 0x5678;
         Module1.SerializeArray(pages, storing);
         Module1.SerializeArray(devices, storing);
@@ -117,7 +117,7 @@ public unsafe class HelperTests
         COptionsDlg* options = (COptionsDlg*)Module1.@new(29);
         *(byte*)((int)options + 28) = 1;
         Assert.True(Module1.IsOptionsDlgFlagSet(options));
-        Module1.bya();
+        Module1.FreeModuleHolder();
         Assert.Equal(0, *(int*)Module1.ModuleHolder);
         Module1.AllocHandle(Module1.ModuleHolder);
     }

@@ -7,11 +7,11 @@ public unsafe class OutputAndMOPageTests
     // Fills the devices array with devices whose ID CString is at +12, and the list with rows of indexes.
     private void AddDevices(string[] ids, params int[] rowData)
     {
-        Module1.brv((DeviceArray*)(page + 712), ids.Length, -1);
+        Module1.SetSize((DeviceArray*)(page + 712), ids.Length, -1);
         for (int index = 0; index < ids.Length; index++)
         {
             int device = (int)Module1.@new(16);
-            Module1.ctd((ATL.CSimpleStringT*)(device + 12));
+            Module1.InitString((ATL.CSimpleStringT*)(device + 12));
             Module1.SetString((ATL.CStringW*)(device + 12), ids[index]);
             *(int*)(*(int*)(page + 712 + 4) + index * 8) = device;
         }
@@ -24,7 +24,7 @@ public unsafe class OutputAndMOPageTests
     private static bool Select(int page, string id)
     {
         ATL.CStringW* text = (ATL.CStringW*)Module1.@new(4);
-        Module1.ctd((ATL.CSimpleStringT*)text);
+        Module1.InitString((ATL.CSimpleStringT*)text);
         Module1.SetString(text, id);
         return Module1.SelectDeviceItem((COutputAndMOPage*)page, text);
     }
@@ -35,7 +35,7 @@ public unsafe class OutputAndMOPageTests
         Assert.Equal("/music", Pages.Control(page, 3205).Text);
         Module1.RunAction("output text 3205 /new folder");
         Module1.RunAction("output ok");
-        Assert.Equal("/new folder", new string(Module1.ckl((ATL.CSimpleStringT*)(page + 900))));
+        Assert.Equal("/new folder", new string(Module1.GetString((ATL.CSimpleStringT*)(page + 900))));
     }
 
     [Fact]

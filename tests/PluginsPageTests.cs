@@ -25,7 +25,7 @@ public unsafe class PluginsPageTests
         Module1.RunAction("plugins select 3159 0");
         Assert.True(Enabled(3162));
         Assert.False(Enabled(3164) || Enabled(3167));
-        Assert.Equal(-1, Module1.ctq((CMultiCheckListCtrl*)(page + 688)));
+        Assert.Equal(-1, Module1.GetSelectedItem((CMultiCheckListCtrl*)(page + 688)));
         Assert.Equal(0u, Pages.Control(page, 3160).Rows[1].State & 2);
         Module1.RunAction("plugins select 3160 1");
         Assert.True(Enabled(3164) && Enabled(3167));
@@ -74,8 +74,8 @@ public unsafe class PluginsPageTests
         Pages.Control(page, 3159).Rows.AddRange(new[] { new ListRow { Data = 5, Check = 1 }, new ListRow { Data = 6, Check = 1 }, new ListRow { Data = 5 } });
         UIntToBoolMap* map = (UIntToBoolMap*)Module1.@new(28);
         Module1.StoreCheckStates((CPluginsPage*)page, (CCheckListBox*)(page + 336), map);
-        Assert.False(*Module1.bed(map, 5));
-        Assert.True(*Module1.bed(map, 6));
+        Assert.False(*Module1.GetMapValue(map, 5));
+        Assert.True(*Module1.GetMapValue(map, 6));
     }
 
     [Fact]

@@ -36,7 +36,7 @@ public unsafe class StartTests
         Assert.Contains("row 1 [ ] data 8 Beta (selected)", printed);
         Assert.Contains("3162 button enabled", printed);
         Assert.StartsWith("error: plugins select 9999 0:", Module1.RunAction("plugins select 9999 0"));
-        Module1.ckr(Module1.ckk((CWnd*)page, 3161), 0);
+        Module1.EnableWindow(Module1.GetDlgItem((CWnd*)page, 3161), 0);
         Assert.StartsWith("error:", Module1.RunAction("plugins click 3161"));
         Assert.Equal(0, Pages.Control(page, 3159).Rows[0].Check);
     }

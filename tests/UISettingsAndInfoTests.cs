@@ -8,7 +8,7 @@ public unsafe class UISettingsAndInfoTests
     {
         int page = Pages.Open("ui");
         *(int*)(page + 2660) = 1;
-        Module1.ckw((CWnd*)page, 0);
+        Module1.UpdateData((CWnd*)page, 0);
         Assert.Equal(1, Pages.Control(page, 3303).Check);
         Module1.RunAction("ui check 3300 1");
         Module1.RunAction("ui ok");
