@@ -117,9 +117,7 @@ internal partial class Module1
             argsValid = 1;
         }
         uint bytesRead;
-        int valid;
-        valid = argsValid;
-        if (valid == 0)
+        if (argsValid == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -138,18 +136,16 @@ internal partial class Module1
             writePtr = pElements;
             while (remainingToWrite > 0)
             {
-                uint chunk;
                 // Each pass moves at most 536870911 four-byte elements, keeping the byte count
                 // within 32 bits: 536870911 * 4 = 2147483644.
                 if (remainingToWrite < 536870911)
                 {
-                    chunk = remainingToWrite;
+                    writeCount = remainingToWrite;
                 }
                 else
                 {
-                    chunk = 536870911;
+                    writeCount = 536870911;
                 }
-                writeCount = chunk;
                 ArchiveWrite(ar, writePtr, writeCount * 4u);
                 remainingToWrite = remainingToWrite - writeCount;
                 writePtr = (COptionsPage**)((int)writePtr + (int)(writeCount * 4u));
@@ -161,16 +157,14 @@ internal partial class Module1
             readPtr = pElements;
             while (remainingToRead > 0)
             {
-                uint chunk;
                 if (remainingToRead < 536870911)
                 {
-                    chunk = remainingToRead;
+                    readCount = remainingToRead;
                 }
                 else
                 {
-                    chunk = 536870911;
+                    readCount = 536870911;
                 }
-                readCount = chunk;
                 bytesToRead = readCount * 4u;
                 bytesRead = ArchiveRead(ar, readPtr, bytesToRead);
                 // A short read means the archive ended early, so an archive exception is raised
@@ -293,7 +287,7 @@ internal partial class Module1
             {
                 matches = 0;
             }
-            if ((byte)matches != 0)
+            if (matches != 0)
             {
                 result = index;
                 break;
@@ -361,8 +355,6 @@ internal partial class Module1
 
     internal static unsafe void OnDeviceListItemActivate(COutputAndMOPage* page, tagNMHDR* pNMHDR, int* pResult)
     {
-        tagNMITEMACTIVATE* itemActivate;
-        itemActivate = (tagNMITEMACTIVATE*)pNMHDR;
         *pResult = 0;
     }
 
@@ -416,9 +408,7 @@ internal partial class Module1
             argsValid = 1;
         }
         uint bytesRead;
-        int valid;
-        valid = argsValid;
-        if (valid == 0)
+        if (argsValid == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -437,18 +427,16 @@ internal partial class Module1
             writePtr = pElements;
             while (remainingToWrite > 0)
             {
-                uint chunk;
                 // Each pass moves at most 268435455 eight-byte elements, keeping the byte count
                 // within 32 bits: 268435455 * 8 = 2147483640.
                 if (remainingToWrite < 268435455)
                 {
-                    chunk = remainingToWrite;
+                    writeCount = remainingToWrite;
                 }
                 else
                 {
-                    chunk = 268435455;
+                    writeCount = 268435455;
                 }
-                writeCount = chunk;
                 ArchiveWrite(ar, writePtr, writeCount * 8u);
                 remainingToWrite = remainingToWrite - writeCount;
                 writePtr = (boost.DevicePtr*)((int)writePtr + (int)(writeCount * 8u));
@@ -460,16 +448,14 @@ internal partial class Module1
             readPtr = pElements;
             while (remainingToRead > 0)
             {
-                uint chunk;
                 if (remainingToRead < 268435455)
                 {
-                    chunk = remainingToRead;
+                    readCount = remainingToRead;
                 }
                 else
                 {
-                    chunk = 268435455;
+                    readCount = 268435455;
                 }
-                readCount = chunk;
                 bytesToRead = readCount * 8u;
                 bytesRead = ArchiveRead(ar, readPtr, bytesToRead);
                 if (bytesRead != bytesToRead)
@@ -501,9 +487,7 @@ internal partial class Module1
             argsValid = 1;
         }
         uint bytesRead;
-        int valid;
-        valid = argsValid;
-        if (valid == 0)
+        if (argsValid == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -522,16 +506,14 @@ internal partial class Module1
             writePtr = pElements;
             while (remainingToWrite > 0)
             {
-                uint chunk;
                 if (remainingToWrite < 536870911)
                 {
-                    chunk = remainingToWrite;
+                    writeCount = remainingToWrite;
                 }
                 else
                 {
-                    chunk = 536870911;
+                    writeCount = 536870911;
                 }
-                writeCount = chunk;
                 ArchiveWrite(ar, writePtr, writeCount * 4u);
                 remainingToWrite = remainingToWrite - writeCount;
                 writePtr = (int*)((int)writePtr + (int)(writeCount * 4u));
@@ -543,16 +525,14 @@ internal partial class Module1
             readPtr = pElements;
             while (remainingToRead > 0)
             {
-                uint chunk;
                 if (remainingToRead < 536870911)
                 {
-                    chunk = remainingToRead;
+                    readCount = remainingToRead;
                 }
                 else
                 {
-                    chunk = 536870911;
+                    readCount = 536870911;
                 }
-                readCount = chunk;
                 bytesToRead = readCount * 4u;
                 bytesRead = ArchiveRead(ar, readPtr, bytesToRead);
                 if (bytesRead != bytesToRead)
@@ -579,9 +559,7 @@ internal partial class Module1
         }
         int result;
         char* text;
-        int valid;
-        valid = argsValid;
-        if (valid == 0)
+        if (argsValid == 0)
         {
             AfxThrowInvalidArgException();
         }
@@ -596,7 +574,7 @@ internal partial class Module1
             equal = 0;
         }
         // Returns 1 when the strings are equal and 0 otherwise.
-        result = (byte)equal;
+        result = equal;
         return result;
     }
 
@@ -605,7 +583,7 @@ internal partial class Module1
         int result;
         // The bitmap is loaded from whichever module holds the resource ID, so the ID must exist
         // in a loaded resource module.
-        result = AttachGdiObject((CGdiObject*)bitmap, (void*)LoadBitmapW(AfxFindResourceHandle((ushort)nIDResource, 2), (ushort)nIDResource));
+        result = AttachGdiObject((CGdiObject*)bitmap, LoadBitmapW(AfxFindResourceHandle((ushort)nIDResource, 2), (ushort)nIDResource));
         return result;
     }
 
@@ -618,7 +596,7 @@ internal partial class Module1
         index = (uint)(*(int*)pos - 1);
         HWND__* listHwnd;
         listHwnd = (HWND__*)*(int*)((int)list + 32);
-        *(int*)pos = SendMessageW(listHwnd, 4108, index, (ushort)(2u & 65535)) + 1;
+        *(int*)pos = SendMessageW(listHwnd, 4108, index, 2) + 1;
         result = (int)index;
         return result;
     }
@@ -889,7 +867,7 @@ internal partial class Module1
         }
         else
         {
-            *(int*)uiDllId = (int)GetItemData((CListCtrl*)((int)page + 688), selection);
+            *uiDllId = GetItemData((CListCtrl*)((int)page + 688), selection);
             result = true;
         }
         return result;
@@ -932,8 +910,6 @@ internal partial class Module1
         CPluginStateUpdater* newSlot;
         CPluginStateUpdater* endSlot;
         int isInside;
-        CPluginStateUpdater* copied;
-        CPluginStateUpdater* copiedInside;
         CPluginStateUpdater* source;
         uint offset;
         CPluginStateUpdater* first;
@@ -949,7 +925,7 @@ internal partial class Module1
         {
             isInside = 0;
         }
-        if ((byte)isInside != 0)
+        if (isInside != 0)
         {
             first = (CPluginStateUpdater*)*(int*)updaters;
             // The position is kept as an element index, with 16 bytes per updater, so it can be
@@ -966,11 +942,7 @@ internal partial class Module1
             endSlot = (CPluginStateUpdater*)*(int*)((int)updaters + 4);
             if (endSlot != null)
             {
-                copiedInside = CopyUpdater(endSlot, source);
-            }
-            else
-            {
-                copiedInside = null;
+                CopyUpdater(endSlot, source);
             }
             *(int*)((int)updaters + 4) = *(int*)((int)updaters + 4) + 16;
         }
@@ -983,11 +955,7 @@ internal partial class Module1
             newSlot = (CPluginStateUpdater*)*(int*)((int)updaters + 4);
             if (newSlot != null)
             {
-                copied = CopyUpdater(newSlot, _Val);
-            }
-            else
-            {
-                copied = null;
+                CopyUpdater(newSlot, _Val);
             }
             *(int*)((int)updaters + 4) = *(int*)((int)updaters + 4) + 16;
         }
@@ -1067,7 +1035,7 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe void* GetDeleter(boost.detail.ConverterControlBlock* counted, type_info* A_0)
+    internal static unsafe void* GetDeleter(boost.detail.ConverterControlBlock* counted, type_info* typeInfo)
     {
         void* result;
         result = null;
@@ -1083,9 +1051,9 @@ internal partial class Module1
         delete(converter, 4);
     }
 
-    internal static unsafe void DeleteConverter(INativeToManagedConverter* x)
+    internal static unsafe void DeleteConverter(INativeToManagedConverter* converter)
     {
-        delete(x, 4);
+        delete(converter, 4);
     }
 
     internal static unsafe AFX_MSGMAP* GetRadioAndWishPageMessageMap(CRadioAndWishPage* page)
@@ -1235,56 +1203,56 @@ internal partial class Module1
         DDX_Control(pDX, 3032, (CWnd*)((int)page + 736));
         // Optional controls are only bound when they exist in the dialog template, because
         // DDX_Control fails on a missing control ID.
-        if (!(0 == (int)GetDlgItem((CWnd*)page, 3035)))
+        if (GetDlgItem((CWnd*)page, 3035) != null)
         {
             DDX_Control(pDX, 3035, (CWnd*)((int)page + 1248));
         }
-        if (!(0 == (int)GetDlgItem((CWnd*)page, 3300)))
+        if (GetDlgItem((CWnd*)page, 3300) != null)
         {
             DDX_Control(pDX, 3300, (CWnd*)((int)page + 1376));
             DDX_Check(pDX, 3300, (int*)((int)page + 2656));
         }
-        if (!(0 == (int)GetDlgItem((CWnd*)page, 3303)))
+        if (GetDlgItem((CWnd*)page, 3303) != null)
         {
             DDX_Control(pDX, 3303, (CWnd*)((int)page + 1504));
             DDX_Check(pDX, 3303, (int*)((int)page + 2660));
         }
-        if (!(0 == (int)GetDlgItem((CWnd*)page, 3305)))
+        if (GetDlgItem((CWnd*)page, 3305) != null)
         {
             DDX_Control(pDX, 3305, (CWnd*)((int)page + 1632));
             DDX_Check(pDX, 3305, (int*)((int)page + 2664));
         }
-        if (!(0 == (int)GetDlgItem((CWnd*)page, 3306)))
+        if (GetDlgItem((CWnd*)page, 3306) != null)
         {
             DDX_Control(pDX, 3306, (CWnd*)((int)page + 1760));
             DDX_Check(pDX, 3306, (int*)((int)page + 2668));
         }
-        if (!(0 == (int)GetDlgItem((CWnd*)page, 3307)))
+        if (GetDlgItem((CWnd*)page, 3307) != null)
         {
             DDX_Control(pDX, 3307, (CWnd*)((int)page + 1888));
             DDX_Check(pDX, 3307, (int*)((int)page + 2672));
         }
-        if (!(0 == (int)GetDlgItem((CWnd*)page, 3309)))
+        if (GetDlgItem((CWnd*)page, 3309) != null)
         {
             DDX_Control(pDX, 3309, (CWnd*)((int)page + 2016));
             DDX_Check(pDX, 3309, (int*)((int)page + 2676));
         }
-        if (!(0 == (int)GetDlgItem((CWnd*)page, 3310)))
+        if (GetDlgItem((CWnd*)page, 3310) != null)
         {
             DDX_Control(pDX, 3310, (CWnd*)((int)page + 2144));
             DDX_Check(pDX, 3310, (int*)((int)page + 2680));
         }
-        if (!(0 == (int)GetDlgItem((CWnd*)page, 3311)))
+        if (GetDlgItem((CWnd*)page, 3311) != null)
         {
             DDX_Control(pDX, 3311, (CWnd*)((int)page + 2272));
             DDX_Check(pDX, 3311, (int*)((int)page + 2684));
         }
-        if (!(0 == (int)GetDlgItem((CWnd*)page, 3312)))
+        if (GetDlgItem((CWnd*)page, 3312) != null)
         {
             DDX_Control(pDX, 3312, (CWnd*)((int)page + 2400));
             DDX_Check(pDX, 3312, (int*)((int)page + 2688));
         }
-        if (!(0 == (int)GetDlgItem((CWnd*)page, 3320)))
+        if (GetDlgItem((CWnd*)page, 3320) != null)
         {
             DDX_Control(pDX, 3320, (CWnd*)((int)page + 2528));
             DDX_Check(pDX, 3320, (int*)((int)page + 2692));

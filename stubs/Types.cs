@@ -16,7 +16,6 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct CGdiObject { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct CBitmap { }
 [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct tagNMHDR { }
-[StructLayout(LayoutKind.Sequential, Size = 48)] internal struct tagNMITEMACTIVATE { }
 internal struct HWND__ { }
 internal struct __POSITION { }
 internal struct type_info { }
